@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The Start and Update messages are empty, so this adds nothing beyond the MyCanvas type.
+/// </summary>
+public class MyCanvasCommon : MyCanvas
+{
+    #region Unity Messages
+    void Start ()
+    {
+    }
+	
+    void Update()
+    {
+    }
+    #endregion
+}

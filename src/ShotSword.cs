@@ -1,0 +1,125 @@
+using UnityEngine;
+
+public class ShotSword : Token {
+    /// <summary>
+    /// Pool shared by all ShotSword instances. It must be assigned before Add is called.
+    /// </summary>
+    public static TokenMgr<ShotSword> parent = null;
+
+    float _power;
+    int _lifeTime;
+    float _range;
+    float _towerX;
+    float _towerY;
+    float _shotScale;
+
+    public static ShotSword Add(float px, float py, float direction, float speed, float power, int lifeTime, float range, float scale) {
+        ShotSword shot = parent.Add(px, py, direction, speed);
+        if (shot == null) {
+            return null;
+        }
+        shot.Init(power, lifeTime, range, px, py, scale);
+        // The sprite is offset 135° from the travel direction so it lines up with its path.
+        shot.Angle = direction - 135;
+        return shot;
+    }
+
+    public float Power {
+        get {
+            return this._power;
+        }
+    }
+
+    public int LifeTime {
+        get {
+            return this._lifeTime;
+        }
+    }
+
+    public float Range {
+        get {
+            return this._range;
+        }
+    }
+
+    public float TowerX {
+        get {
+            return this._towerX;
+        }
+    }
+
+    public float TowerY {
+        get {
+            return this._towerY;
+        }
+    }
+    public float ShotScale {
+        get {
+            return this._shotScale;
+        }
+    }
+
+    public void Init(float power, int lifeTime, float range, float towerX, float towerY,float scale) {
+        this._power = power;
+        this._lifeTime = lifeTime;
+        this._range = range;
+        this._towerX = towerX;
+        this._towerY = towerY;
+        this._shotScale = scale;
+        this.SetScale(scale, scale);
+    }
+
+    /// <summary>
+    /// Past range, life is set to 0 and then counts down. The shot shrinks 10 % and slows by 0.6
+    /// each step, and is removed at -10.
+    /// </summary>
+    void FixedUpdate() {
+        float ax = this.X - this._towerX;
+        float ay = this.Y - this._towerY;
+        float l = Mathf.Sqrt(ax * ax + ay * ay);
+        if (l > this._range && this._lifeTime > 0) {
+            this._lifeTime = 0;
+        }
+        if (this._lifeTime <= 0) {
+            this._lifeTime--;
+        }
+        if (this._lifeTime < 0) {
+            // Example: with scale 1 and life -2, the scale is 0.8.
+            this.SetScale(this._shotScale * (1 + this._lifeTime * 0.1f), this._shotScale * (1 + this._lifeTime * 0.1f));
+            this.MulVelocity(0.6f);
+            if (this._lifeTime == -10) {
+                base.Vanish();
+            }
+        }
+    }
+
+
+    void OnTriggerEnter2D(Collider2D other) {
+        // Hits register only in the Main state. E and Boss colliders need the handler component.
+        if (GameMgr._state != GameMgr.eState.Main) {
+            return;
+        }
+        string layerName = LayerMask.LayerToName(other.gameObject.layer);
+        if (layerName == "E") {
+            other.gameObject.GetComponent<EnemyMonsterBase>().OnTriggerEnter2DMine(base.gameObject);
+        } else if (layerName == "Boss") {
+            other.gameObject.GetComponent<BossMonster>().OnTriggerEnter2DMine(base.gameObject);
+        }
+    }
+    public override void Vanish() {
+        for (int i = 0; i < 4; i++) {
+            int life = Random.Range(20, 40);
+            float direction = this.Direction - 180 + Random.Range(-60, 60);
+            float speed = Random.Range(1.0f, 1.5f);
+            // The particle speed factor is 1 at width 320 and shrinks on wider screens.
+            speed *= 320 / (320 + (Global.ScreenWidth - 320) / 2.0f);
+            Particle p = Particle.Add(Particle.eType.Ball, life, this.X, this.Y, direction, speed);
+            if (p) {
+                p.Scale = 0.6f;
+                p.SetColor(1f, 0.5f, 0);
+            }
+        }
+        base.Vanish();
+    }
+
+}
