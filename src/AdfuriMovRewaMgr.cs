@@ -32,7 +32,7 @@ public class AdfuriMovRewaMgr : MonoBehaviour
 		// indicator and closes the continue window.
 		if(pattern == 1)
 		{
-			SoundPlayer.instance.playBGM(Global.BgmMain, 0.8f);
+			Singleton<SoundPlayer>.instance.playBGM(Global.BgmMain, 0.8f);
 			
 			// Infinity is clamped to a finite maximum so the one-fifteenth step below stays
 			// finite: 3.4e+38 / 15 ≈ 2.27e+37.
@@ -80,7 +80,7 @@ public class AdfuriMovRewaMgr : MonoBehaviour
 			if(Global.PlusHp > 0)
 			{
 				GameObject.Find("EffectController").GetComponent<EffectController>().HpRainStart(0, Global.saveData.Distance);
-				SoundPlayer.instance.playSE("se_hpPlus");
+				Singleton<SoundPlayer>.instance.playSE("se_hpPlus");
 			}
 			if(Global.PlusWeapon > 0)
 			{

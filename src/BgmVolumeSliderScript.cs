@@ -20,7 +20,7 @@ public class BgmVolumeSliderScript : MonoBehaviour
 		{
 			// 前回と値が変化した場合は更新処理
 			Global.BgmVolume = slider.value;
-			SoundPlayer.instance.changeVolumeBGM(Global.MasterVolume * Global.BgmVolume, 0.4f);
+			Singleton<SoundPlayer>.instance.changeVolumeBGM(Global.MasterVolume * Global.BgmVolume, 0.4f);
 		}
 	}
 }

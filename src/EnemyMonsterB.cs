@@ -119,7 +119,7 @@ public class EnemyMonsterB : EnemyMonsterBase {
 		if(float.IsPositiveInfinity(_spd2)) {
 			vRate = 0.0f;
 		} else {
-			if(Global.saveData.PlayerSelect == Global.chara.PLAYER) {
+			if(Global.saveData.PlayerSelect == 0) {
 				vRate = (Global.GetPlayerSpd() / 100.0f) / _spd2;
 			} else {
 				vRate = (Global.GetPlayerMageSpd() / 100.0f) / _spd2;
@@ -276,10 +276,10 @@ public class EnemyMonsterB : EnemyMonsterBase {
 					GetComponent<CircleCollider2D>().radius = _radius * 1.3f;
 					iTween.Stop(gameObject, "scale");
 					gameObject.SerialPlay(
-						new iTweenAction(iTween.ScaleTo,
-						                 iTween.Hash("scale", new Vector3(_scaleX * 1.0f,_scaleY * 2.0f,1.0f), "time", 0.3f, "easeType", "easeOutQuad")),
-						new iTweenAction(iTween.ScaleTo,
-						                 iTween.Hash("scale", new Vector3(_scaleX,_scaleY,1.0f), "time", 0.3f, "oncomplete", "completeScaleShadow", "oncompletetarget", gameObject, "easeType", "easeInQuad")));
+						new iTweenAction(iTween.ScaleTo),
+						                 iTween.Hash("scale", new Vector3(_scaleX * 1.0f,_scaleY * 2.0f,1.0f), "time", 0.3f, "easeType", "easeOutQuad"),
+						new iTweenAction(iTween.ScaleTo),
+						                 iTween.Hash("scale", new Vector3(_scaleX,_scaleY,1.0f), "time", 0.3f, "oncomplete", "completeScaleShadow", "oncompletetarget", gameObject, "easeType", "easeInQuad"));
 				}
 				break;
 			}
@@ -466,10 +466,10 @@ public class EnemyMonsterB : EnemyMonsterBase {
 					}
 					iTween.Stop(gameObject, "rotate");
 					gameObject.SerialPlay(
-						new iTweenAction(iTween.RotateTo,
-						                 iTween.Hash("rotation", new Vector3(0,0,r37), "time", 0.3f, "easeType", "easeOutQuad")),
-						new iTweenAction(iTween.RotateTo,
-						                 iTween.Hash("rotation", new Vector3(0,0,0), "time", 0.3f, "easeType", "easeInQuad")));
+						new iTweenAction(iTween.RotateTo),
+						                 iTween.Hash("rotation", new Vector3(0,0,r37), "time", 0.3f, "easeType", "easeOutQuad"),
+						new iTweenAction(iTween.RotateTo),
+						                 iTween.Hash("rotation", new Vector3(0,0,0), "time", 0.3f, "easeType", "easeInQuad"));
 				}
 				break;
 			}
@@ -496,7 +496,7 @@ public class EnemyMonsterB : EnemyMonsterBase {
 			break;
 		}
 		//ダッシュ
-		if(Global.saveData.DashStatus == 1 && Global.saveData.PlayerSelect == Global.chara.PLAYER) {
+		if(Global.saveData.DashStatus == 1 && Global.saveData.PlayerSelect == 0) {
 			float dLV = Global.saveData.DashLV;
 			if(dLV > 100000000) dLV = 100000000;
 			SetVelocityRate(1.0f - 0.7f * dLV / 100000000.0f);

@@ -49,6 +49,7 @@ public class GameMgr : MonoBehaviour
         TeleportWaiting,
         TeleportFadeIn,
         TeleportFadeIning,
+        Loading,
     }
 
     public enum eStateDemo
@@ -2731,7 +2732,7 @@ public class GameMgr : MonoBehaviour
 
         Debug.Log(("Message ID: " + id + " Button: " + btn));
 
-        if (btn == DialogResult.YES)
+        if (btn == DialogResult.YES_OK)
         {
             Singleton<SoundPlayer>.instance.stopBGM(0.4f);
             StartCoroutine(GoToSaveExit());

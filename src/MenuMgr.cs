@@ -204,7 +204,7 @@ public class MenuMgr : MonoBehaviour
 	public void OnClickSaveExit ()
 	{
 		GameObject.Find ("tomeiPanel").transform.localPosition = new Vector3 (0.0f, 0.0f, 0.0f);
-		SoundPlayer.instance.stopBGM (0.4f);
+		Singleton<SoundPlayer>.instance.stopBGM (0.4f);
 
 		StartCoroutine ("GoToSaveExit");
 	}
@@ -231,7 +231,7 @@ public class MenuMgr : MonoBehaviour
 	public void OnClickScreenShot ()
 	{
 		GameObject.Find ("tomeiPanel").transform.localPosition = new Vector3 (0.0f, 0.0f, 0.0f);
-		SoundPlayer.instance.stopBGM (0.4f);
+		Singleton<SoundPlayer>.instance.stopBGM (0.4f);
 
 		// The menu is moved off screen before the capture so that it is not in the screenshot.
 		GameMgr._backMenu.transform.localPosition = new Vector3 (10000.0f, 0.0f, 0.0f);
@@ -325,7 +325,7 @@ public class MenuMgr : MonoBehaviour
 
 		GameObject.Find ("loading3").GetComponent<connecting> ().hide ();
 
-		SoundPlayer.instance.playBGM (Global.BgmMain, 0.8f);
+		Singleton<SoundPlayer>.instance.playBGM (Global.BgmMain, 0.8f);
 
 		// The button is turned back on here, after the share has finished.
 		MyCanvas.Find<ButtonObj> ("ButtonScreenShot").Enabled = true;
@@ -337,7 +337,7 @@ public class MenuMgr : MonoBehaviour
 	public void OnClickShare ()
 	{
 		GameObject.Find ("tomeiPanel").transform.localPosition = new Vector3 (0.0f, 0.0f, 0.0f);
-		SoundPlayer.instance.stopBGM (0.4f);
+		Singleton<SoundPlayer>.instance.stopBGM (0.4f);
 
 		StartCoroutine ("GoToShare");
 	}
@@ -423,7 +423,7 @@ public class MenuMgr : MonoBehaviour
 
 		GameObject.Find ("loading3").GetComponent<connecting> ().hide ();
 
-		SoundPlayer.instance.playBGM (Global.BgmMain, 0.8f);
+		Singleton<SoundPlayer>.instance.playBGM (Global.BgmMain, 0.8f);
 
 		MyCanvas.Find<ButtonObj> ("ButtonShare").Enabled = true;
 
@@ -507,7 +507,7 @@ public class MenuMgr : MonoBehaviour
 	
 		yield return new WaitForSeconds (0.5f);
 
-		SoundPlayer.instance.playSE ("se_damage");
+		Singleton<SoundPlayer>.instance.playSE ("se_damage");
 
 		yield return new WaitForSeconds (1.0f);
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// A chip of an enemy's path.
+/// </summary>
+public class Vec2D
+{
+}
