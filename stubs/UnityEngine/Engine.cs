@@ -26,6 +26,7 @@ namespace UnityEngine
 		{
 			objects.Clear();
 			coroutines.Clear();
+			Errors.Clear();
 			scenes.Clear();
 			assets.Clear();
 			pendingScene = null;
@@ -65,6 +66,12 @@ namespace UnityEngine
 
 		internal static void RequestScene(string name) { pendingScene = name; }
 
+		/// The first object of that name in the scene, active or not; null where there is none.
+		public static GameObject FindAny(string name)
+		{
+			return objects.Find(go => go.name == name);
+		}
+
 		internal static void Enter(GameObject go)
 		{
 			go.inScene = true;
@@ -97,12 +104,23 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static void Send(Component c, string message, params object[] args)
+		/// What the scripts threw; as in Unity, it is logged and the frame goes on.
+		public static readonly List<Exception> Errors = new List<Exception>();
+
+		static void Fail(Exception e)
+		{
+			Errors.Add(e);
+			Console.WriteLine("exception: " + e);
+		}
+
+		/// Calls the method of that name on the component, as a message or a scene's wiring does; false where it has none.
+		public static bool Send(Component c, string message, params object[] args)
 		{
 			MethodInfo m = Method(c.GetType(), message, args.Length);
-			if (m == null) return;
+			if (m == null) return false;
 			try { m.Invoke(c, args.Length == 0 ? null : args); }
-			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+			catch (TargetInvocationException e) { Fail(e.InnerException); }
+			return true;
 		}
 
 		/// Sends a message to every enabled behaviour of every active object.
@@ -199,7 +217,10 @@ namespace UnityEngine
 			{
 				if (co.owner.destroyed || co.owner.gameObject.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; return; }
 				IEnumerator top = co.stack.Peek();
-				if (!top.MoveNext()) { co.stack.Pop(); continue; }
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e) { Fail(e); co.done = true; return; }
+				if (!more) { co.stack.Pop(); continue; }
 				object y = top.Current;
 				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
 				co.waiting = y;
