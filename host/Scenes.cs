@@ -99,7 +99,7 @@ public static class Scenes
 		for (int i = 0; i < 27; i++) Panel("backTeleport" + i);
 
 		Make("back", typeof(back)).GetComponent<back>().maps = Sprites(Global.FINAL_STAGE + 1);
-		Make("Cursor", typeof(Cursor), typeof(SpriteRenderer));
+		Make("Cursor", typeof(Cursor), typeof(SpriteRenderer)).transform.position = Hidden;
 		Body("Player", "Player", 0.15f, null, typeof(PlayerController), typeof(Pauser));
 		Transform mage = Body("PlayerMage", "PlayerMage", 0.15f, null, typeof(PlayerMageController), typeof(PauserMage)).transform;
 		Body("AvatarMageRightUp", "AvatarMage", 0.15f, mage, typeof(AvatarMageController));

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Xml.Serialization;
 using UnityEngine;
 using Xunit;
@@ -17,10 +19,31 @@ public sealed class Play : IDisposable
 
 	public Play(string seed = "1")
 	{
+		FreshStatics();
 		Directory.CreateDirectory(Dir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Dir);
 		Environment.SetEnvironmentVariable("GAME_SEED", seed);
 		Console.SetOut(output);
+	}
+
+	static readonly (FieldInfo field, object value)[] initialStatics = GameStatics();
+
+	static (FieldInfo, object)[] GameStatics()
+	{
+		Type[] types = typeof(GameMgr).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters).Append(typeof(Singleton<SoundPlayer>)).ToArray();
+		foreach (Type t in types) System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+		return types.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+	}
+
+	/// The game's statics as a new process has them, so that each test starts the app anew.
+	static void FreshStatics()
+	{
+		foreach ((FieldInfo field, object value) in initialStatics)
+		{
+			field.SetValue(null, value);
+			if (value is System.Collections.IList list && !list.IsFixedSize) list.Clear();
+		}
 	}
 
 	/// Writes a save before the game starts.
@@ -72,10 +95,31 @@ public sealed class Play : IDisposable
 		return line.Substring(name.Length + 2);
 	}
 
+	/// Whether the button takes presses now.
+	public bool Enabled(string button)
+	{
+		return GameObject.Find(button).GetComponent<ButtonObj>().Enabled;
+	}
+
+	/// Holds the screen on the target for up to that many seconds, as it moves, until the hero
+	/// first hits a monster or the game leaves play.
+	public Play Chase(Token target, float seconds)
+	{
+		Camera cam = Camera.main;
+		for (int i = 0; i < seconds * 60 && target.Exists && GameMgr._state == GameMgr.eState.Main && Global.MonsterHpMax == 0; i++)
+		{
+			float h = cam.orthographicSize * 2;
+			float sx = (target.X - cam.transform.position.x) / (h * 320f / 480f) * 320 + 160;
+			float sy = (target.Y - cam.transform.position.y) / h * 480 + 240;
+			Run(FormattableString.Invariant($"hold {sx:F1} {sy:F1} 0.0167"));
+		}
+		return this;
+	}
+
 	public void Dispose()
 	{
 		Console.SetOut(console);
-		Assert.Empty(Engine.Errors);
+		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
 		try { Directory.Delete(Dir, true); } catch (IOException) { }
 	}
 }

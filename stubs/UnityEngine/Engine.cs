@@ -24,7 +24,7 @@ namespace UnityEngine
 		/// Forgets every object, scene, prefab and setting, for a new start in the same process.
 		public static void Reset()
 		{
-			objects.Clear();
+			foreach (GameObject go in objects.ToArray()) go.Remove();
 			coroutines.Clear();
 			Errors.Clear();
 			scenes.Clear();
