@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using BraneDex.MessageBox;
 using UnityEngine;
@@ -90,6 +91,12 @@ public class CommandRunner
 	void Press(string objectName, string handler, string arg)
 	{
 		GameObject button = GameObject.Find(objectName);
+		if (button == null)
+		{
+			Console.WriteLine(objectName + " is not on screen");
+			Frames(1);
+			return;
+		}
 		ButtonObj buttonObj = button.GetComponent<ButtonObj>();
 		if (!buttonObj.Enabled)
 		{
@@ -127,7 +134,7 @@ public class CommandRunner
 			foreach (string drawn in GUI.Drawn) Console.WriteLine(drawn);
 			return;
 		}
-		GameObject go = GameObject.Find(name) ?? Engine.FindAny(name);
+		GameObject go = GameObject.Find(name) ?? Engine.Objects.First(o => o.name == name);
 		Text[] texts = go.GetComponents<Text>();
 		if (texts.Length > 0) Console.WriteLine(name + ": " + texts[0].text);
 		else Console.WriteLine(name + ": " + go.transform.position + (go.activeInHierarchy ? " active" : " inactive"));

@@ -93,10 +93,13 @@ public static class Scenes
 			Make(name, canvas);
 		Make("TextCongratulations", canvas).SetActive(false);
 		foreach (string name in new[] { "backMsgBox", "backMenu", "backShop", "backSkill", "backSkillMage", "backMiracle", "backMiracleMage",
-			"backHero", "backTreasureBox", "backThankYou", "backThankYouMage", "backReview", "backContinue",
+			"backTreasureBox", "backThankYou", "backThankYouMage", "backReview", "backContinue",
 			"colorPanel2", "colorPanel3", "colorPanel4", "colorPanel5", "backTeleportBlue" })
 			Panel(name);
 		for (int i = 0; i < 27; i++) Panel("backTeleport" + i);
+		Transform hero = Panel("backHero").transform;
+		foreach (string name in new[] { "ButtonChangeBrave", "ButtonChangeMage" })
+			Make(name, hero, typeof(ButtonObj)).GetComponent<ButtonObj>().Enabled = false;
 
 		Make("back", typeof(back)).GetComponent<back>().maps = Sprites(Global.FINAL_STAGE + 1);
 		Make("Cursor", typeof(Cursor), typeof(SpriteRenderer)).transform.position = Hidden;

@@ -102,17 +102,38 @@ public sealed class Play : IDisposable
 	}
 
 	/// Holds the screen on the target for up to that many seconds, as it moves, until the hero
-	/// first hits a monster or the game leaves play.
+	/// first hits a monster or the game pauses or leaves play.
 	public Play Chase(Token target, float seconds)
 	{
 		Camera cam = Camera.main;
-		for (int i = 0; i < seconds * 60 && target.Exists && GameMgr._state == GameMgr.eState.Main && Global.MonsterHpMax == 0; i++)
+		Global.MonsterHpMax = 0;
+		for (int i = 0; i < seconds * 60 && target.gameObject.activeInHierarchy && GameMgr._state == GameMgr.eState.Main && Global.MonsterHpMax == 0 && !Global.PauseFlag; i++)
 		{
 			float h = cam.orthographicSize * 2;
 			float sx = (target.X - cam.transform.position.x) / (h * 320f / 480f) * 320 + 160;
 			float sy = (target.Y - cam.transform.position.y) / h * 480 + 240;
 			Run(FormattableString.Invariant($"hold {sx:F1} {sy:F1} 0.0167"));
 		}
+		return this;
+	}
+
+	/// Waits, a second at a time, up to that many seconds for an active T that matches.
+	public T Await<T>(Func<T, bool> match, float seconds) where T : Component
+	{
+		for (int i = 0; i <= seconds; i++)
+		{
+			T found = Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<T>()).FirstOrDefault(match);
+			if (found != null) return found;
+			Run("wait 1");
+		}
+		throw new Xunit.Sdk.XunitException("none came: " + typeof(T).Name);
+	}
+
+	/// Chases the target until it is dead, as the hero keeps walking into it.
+	public Play Kill(Token target, float seconds)
+	{
+		for (int i = 0; i < seconds * 2 && target.gameObject.activeInHierarchy && GameMgr._state == GameMgr.eState.Main; i++)
+			Chase(target, 0.5f);
 		return this;
 	}
 

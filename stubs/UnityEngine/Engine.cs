@@ -66,11 +66,8 @@ namespace UnityEngine
 
 		internal static void RequestScene(string name) { pendingScene = name; }
 
-		/// The first object of that name in the scene, active or not; null where there is none.
-		public static GameObject FindAny(string name)
-		{
-			return objects.Find(go => go.name == name);
-		}
+		/// The objects of the scene, active or not.
+		public static IEnumerable<GameObject> Objects { get { return objects; } }
 
 		internal static void Enter(GameObject go)
 		{

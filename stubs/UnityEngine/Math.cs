@@ -36,7 +36,9 @@ namespace UnityEngine
 	{
 		Vector3 euler;
 		public static Quaternion identity { get { return new Quaternion(); } }
-		public static Quaternion Euler(float x, float y, float z) { return new Quaternion { euler = new Vector3(x, y, z) }; }
+		/// Angles are kept from 0 up to 360, as Unity reads them back.
+		public static Quaternion Euler(float x, float y, float z) { return new Quaternion { euler = new Vector3(Wrap(x), Wrap(y), Wrap(z)) }; }
+		static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
 		public Vector3 eulerAngles { get { return euler; } }
 	}
 
