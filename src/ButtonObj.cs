@@ -30,9 +30,11 @@ public class ButtonObj : MonoBehaviour
 		_seClick = null;
 	}
 
-	/// The press itself: plays the click sound, if it has one.
+	/// The press itself: the button takes no second press until the game enables it again, and
+	/// plays its click sound, if it has one.
 	public void Click()
 	{
+		Enabled = false;
 		if (_seClick != null) {
 			Singleton<SoundPlayer>.instance.playSE(_seClick);
 		}

@@ -57,6 +57,19 @@ public sealed class Play : IDisposable
 
 	string SavePath { get { return Path.Combine(Dir, "SaveData.xml"); } }
 
+	/// A save as making friends with the mage leaves it, with the mage chosen.
+	public static void Mage(SaveData s)
+	{
+		s.DemoFlag = false;
+		s.LVMage = 1;
+		s.PlayerSelect = 1;
+		s.PlayerMageHp = s.PlayerMageHpMax = s.PlayerMageStr = 3000;
+		s.PlayerMageSpd = 150;
+		s.PlayerMageCha = 100;
+		s.CoinMissileCoolDownSec = 600;
+		s.FireBallCoolDownSec = 720;
+	}
+
 	/// What the save file holds now.
 	public SaveData Load()
 	{
