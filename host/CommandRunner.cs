@@ -87,11 +87,11 @@ public class CommandRunner
 		}
 	}
 
-	/// Taps a button; the scene wires it to Method of the Type component, on the button or on the object named after the Type.
+	/// Taps a button on screen (the game parks what it hides at x 10000); the scene wires it to Method of the Type component, on the button or on the object named after the Type.
 	void Press(string objectName, string handler, string arg)
 	{
 		GameObject button = GameObject.Find(objectName);
-		if (button == null)
+		if (button == null || Math.Abs(button.transform.position.x) >= 5000)
 		{
 			Console.WriteLine(objectName + " is not on screen");
 			Frames(1);
