@@ -4128,6 +4128,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
         }
         else
         {
+            Global.NextStage();
             SceneManager.LoadScene("Main");
         }
     }

@@ -52,6 +52,7 @@ public class MenuMgr : MonoBehaviour
 			} else if (GameMgr._backMenu.transform.localPosition.x == 0.0f) {
 				if (GameObject.Find ("tomeiPanel").transform.localPosition.x != 0.0f) {
 					closeMenu ();
+					Global.MsgBoxBackCount = 10;
 				}
 			}
 		}

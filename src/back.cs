@@ -12,8 +12,9 @@ public class back : Token {
 
 	// Use this for initialization
 	void Start () {
-		// Global.Stage indexes maps directly, so it must stay below maps.Length.
-		SetSprite (maps[Global.Stage]);
+		// Global.Stage indexes maps directly, so it must stay below maps.Length; the tutorial-skip
+		// stage -1 (TitleMgr) shows the first map.
+		SetSprite (maps[Mathf.Max(Global.Stage, 0)]);
 	}
 	
 	// Update is called once per frame

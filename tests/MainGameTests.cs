@@ -26,7 +26,7 @@ public class MainGameTests
 	{
 		using (Play play = new Play())
 		{
-			play.Start("wait 1", "press ButtonSkipDemo GameMgr.OnClickSkipDemo", "wait 2.5");
+			play.Start("wait 1.5", "press ButtonSkipDemo GameMgr.OnClickSkipDemo", "wait 2.5");
 			Assert.Equal("START !", play.Label("TextWaveStart"));
 			Assert.True(play.Enabled("ButtonNormalSpeed"));
 			Assert.False(play.End().Load().DemoFlag);
