@@ -17,10 +17,9 @@ public class BGMPlayer
 	bool _fadingOut;
 	bool _hadFadeOut;
 
-	/// A player for a name that has no music: every call does nothing.
+	/// A player for a name that has no music: it has no source, so every call does nothing.
 	public BGMPlayer()
 	{
-		_source = null;
 	}
 
 	public BGMPlayer(string resourceName, float volume)

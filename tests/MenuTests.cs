@@ -51,6 +51,7 @@ public class MenuTests
 			Assert.Equal(0.5f, Global.BgmVolume);
 			Assert.Equal(0.25f, Global.SeVolume);
 			Assert.False(play.Enabled("ButtonSeTest"));
+			Assert.Equal("Audio/ヒット＿通常4", GameObject.Find("SoundPlayer").GetComponent<AudioSource>().LastOneShot);
 			play.Run("wait 1");
 			Assert.True(play.Enabled("ButtonSeTest"));
 			play.Run("press ButtonOK TitleMgr.OnClickOK", "wait 1");
@@ -70,8 +71,10 @@ public class MenuTests
 			play.Save(s => s.DemoFlag = false).Start("wait 2", "press ButtonMenu MenuMgr.OnClickMenu", "wait 1", "press ButtonCredits MenuMgr.OnClickCredits", "wait 1");
 			Assert.Equal(0f, GameObject.Find("backCredits").transform.localPosition.x);
 			play.Run("press ButtonGoGraphics MenuMgr.OnClickGoGraphics", "wait 1", "press ButtonGoBgm MenuMgr.OnClickGoBgm", "wait 1",
-				"press ButtonGoBgm2 MenuMgr.OnClickGoBgm2", "wait 1", "press ButtonGoPrivacyPolicy MenuMgr.OnClickGoPrivacyPolicy", "wait 1");
-			Assert.Equal(4, play.Output.Split("open URL ").Length - 1);
+				"press ButtonGoBgm2 MenuMgr.OnClickGoBgm2", "wait 1", "press ButtonGoPrivacyPolicy MenuMgr.OnClickGoPrivacyPolicy", "wait 1",
+				"press ButtonReview MenuMgr.OnClickReview", "wait 1", "press ButtonOtherGames MenuMgr.OnClickOtherGames", "wait 1");
+			Assert.Equal(6, play.Output.Split("open URL ").Length - 1);
+			Assert.Contains("open URL https://play.google.com/store/apps/developer?id=", play.Output);
 			Assert.True(play.Enabled("ButtonGoPrivacyPolicy"));
 			play.Run("press ButtonOKCredits MenuMgr.OnClickOKCredits", "wait 1");
 			Assert.Equal(10000f, GameObject.Find("backCredits").transform.localPosition.x);
@@ -154,6 +157,10 @@ public class MenuTests
 			Assert.Equal(0, Global.Stage);
 			Assert.Equal(2, Global.Level);
 			Assert.Equal(2, play.Load().ContinueLevel);
+			Global.Stage = 12;
+			Engine.Send(GameObject.Find("GameMgr").GetComponent<GameMgr>(), "OnClickNextStage");
+			play.Run("wait 1");
+			Assert.Equal("Title", Engine.SceneName);
 		}
 	}
 

@@ -238,22 +238,6 @@ namespace UnityEngine
 			return StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
 
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine co in Engine.coroutines)
-			{
-				if (co.owner == this && co.stack.Count > 0 && co.stack.ToArray()[co.stack.Count - 1].GetType().Name.Contains("<" + methodName + ">")) co.done = true;
-			}
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine co in Engine.coroutines)
-			{
-				if (co.owner == this) co.done = true;
-			}
-		}
-
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -298,11 +282,6 @@ namespace UnityEngine
 		{
 			get { return rotation.eulerAngles; }
 			set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
-		}
-		public Vector3 localEulerAngles
-		{
-			get { return eulerAngles; }
-			set { eulerAngles = value; }
 		}
 
 		public int childCount { get { return children.Count; } }

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1f;
 		public static float deltaTime { get; internal set; } = Engine.FrameTime;
-		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
@@ -31,7 +30,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Escape, Menu, M, Return, Space }
+	public enum KeyCode { None, Escape, Menu, M }
 
 	/// What the host's commands set for the frame.
 	public static class Input
@@ -71,7 +70,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 2.4f;
-		public bool orthographic = true;
 
 		public static Camera main
 		{
@@ -231,7 +229,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("warning: " + message); }
-		public static void LogError(object message) { Console.WriteLine("error: " + message); }
 	}
 
 	/// Keeps what OnGUI drew last, so the host can show it.

@@ -56,7 +56,6 @@ namespace UnityEngine.Advertisements
 	{
 		public static bool isInitialized { get; private set; }
 		public static void Initialize(string gameId) { isInitialized = true; }
-		public static bool IsReady() { return true; }
 		public static void Show(string placementId, ShowOptions options)
 		{
 			Console.WriteLine("ad shown: " + placementId);
