@@ -2,13 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// The mage in the cage. Once the cage is open, touching her opens the thank-you window; made a
-/// friend, she walks off and the game goes on; sent away, she comes back after a count of seconds.
+/// friend, she walks off and the game goes on.
 /// </summary>
 public class RouyaMageController : Token
 {
-	float _exitCount;
-	float _homeX;
-
 	public void WalkDown()
 	{
 		GetComponent<Animator>().SetInteger("Walk", 2);
@@ -20,32 +17,10 @@ public class RouyaMageController : Token
 		GetComponent<Animator>().speed = speed;
 	}
 
-	/// Leaves the road and comes back after that many seconds.
-	public void SetExitCount(int seconds)
-	{
-		_exitCount = seconds;
-		_homeX = X;
-		X = 10000f;
-	}
-
-	void Update()
-	{
-		if (_exitCount <= 0f || Global.PauseFlag) {
-			return;
-		}
-		_exitCount -= Time.deltaTime;
-		if (_exitCount <= 0f) {
-			X = _homeX;
-		}
-	}
-
 	/// She joins the hero: walks down off the road, then the game goes back to play.
 	public void MakingFriend()
 	{
-		if (_exitCount > 0f) {
-			_exitCount = 0f;
-			X = _homeX;
-		}
+		Return();
 		WalkDown();
 		SetSpeed(1f);
 		iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(X, Y - 2.4f, 0), "time", 1f,

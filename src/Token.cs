@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Base of the game's sprites: a world position, a velocity on its Rigidbody2D, a look on its
@@ -8,6 +9,7 @@ public class Token : MonoBehaviour
 {
 	bool _exists;
 	Vector2 _baseVelocity;
+	float _homeX;
 
 	public bool Exists { get { return _exists; } }
 
@@ -111,6 +113,28 @@ public class Token : MonoBehaviour
 	public void SetActive(bool b)
 	{
 		gameObject.SetActive(b);
+	}
+
+	/// The character leaves the road and comes back where it stood after that many seconds.
+	public void SetExitCount(int seconds)
+	{
+		_homeX = X;
+		X = 10000f;
+		StartCoroutine(ComeBack(seconds));
+	}
+
+	IEnumerator ComeBack(int seconds)
+	{
+		yield return new WaitForSeconds(seconds);
+		X = _homeX;
+	}
+
+	/// Back at once from being away.
+	protected void Return()
+	{
+		if (X == 10000f) {
+			X = _homeX;
+		}
 	}
 
 	/// Takes it out of play and gives it back to its pool.
