@@ -107,6 +107,22 @@ public class MainGameTests
 	}
 
 	[Fact]
+	public void TheMageFightsWithHerOwnStrengthAndExperience()
+	{
+		using (Play play = new Play())
+		{
+			play.Save(s => { Play.Mage(s); s.PlayerMageStr = 100000; s.CriticalChanceMage = 0; s.XPMage = 95; }).Start("wait 4");
+			EnemyMonsterBase monster = GameObject.Find("EnemyMonster(Clone)").GetComponent<EnemyMonsterBase>();
+			play.Chase(monster, 10).Run("wait 1");
+			Assert.False(monster.gameObject.activeSelf);
+			Assert.True(Global.saveData.Coin > 0);
+			Assert.Equal(2f, Global.saveData.LVMage);
+			Assert.Equal(0f, Global.saveData.XP);
+			Assert.Equal("LV: 2", play.Label("TextLV"));
+		}
+	}
+
+	[Fact]
 	public void AHitOutsideMainDoesNothing()
 	{
 		using (Play play = new Play())

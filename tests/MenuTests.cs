@@ -148,18 +148,15 @@ public class MenuTests
 		{
 			play.Save(s => s.DemoFlag = false).Start("wait 2");
 			int stage = Global.Stage;
-			Engine.Send(GameObject.Find("GameMgr").GetComponent<GameMgr>(), "OnClickNextStage");
-			play.Run("wait 1");
+			play.Run("press ButtonNextStage GameMgr.OnClickNextStage", "wait 1");
 			Assert.Equal(stage + 1, Global.Stage);
 			Assert.Equal("Main", Engine.SceneName);
-			Engine.Send(GameObject.Find("GameMgr").GetComponent<GameMgr>(), "OnClickNextLevel");
-			play.Run("wait 1");
+			play.Run("press ButtonNextLevel GameMgr.OnClickNextLevel", "wait 1");
 			Assert.Equal(0, Global.Stage);
 			Assert.Equal(2, Global.Level);
 			Assert.Equal(2, play.Load().ContinueLevel);
 			Global.Stage = 12;
-			Engine.Send(GameObject.Find("GameMgr").GetComponent<GameMgr>(), "OnClickNextStage");
-			play.Run("wait 1");
+			play.Run("press ButtonNextStage GameMgr.OnClickNextStage", "wait 1");
 			Assert.Equal("Title", Engine.SceneName);
 		}
 	}
@@ -169,12 +166,10 @@ public class MenuTests
 	{
 		using (Play play = new Play())
 		{
-			play.Save(s => { s.DemoFlag = false; s.Coin = 100; }).Start("wait 2", "tap 160 100");
-			GameMgr mgr = GameObject.Find("GameMgr").GetComponent<GameMgr>();
-			Engine.Send(mgr, "OnClickBuy");
+			play.Save(s => { s.DemoFlag = false; s.Coin = 100; }).Start("wait 2", "tap 160 100", "press ButtonBuy GameMgr.OnClickBuy");
 			Assert.Equal(92f, Global.saveData.Coin);
 			Assert.NotNull(GameMgr._selTower);
-			Engine.Send(mgr, "OnClickRange");
+			play.Run("press ButtonRange GameMgr.OnClickRange");
 			Assert.Equal(82f, Global.saveData.Coin);
 			Assert.Equal(15, GameMgr._selTower.GetCost(Tower.eUpgrade.Range));
 		}
