@@ -190,7 +190,9 @@ public class MainGameTests
 		using (Play play = new Play())
 		{
 			play.Save(s => s.DemoFlag = false).Start("wait 2");
-			Assert.Equal(Camera.main.transform.rotation.eulerAngles, GameObject.Find("BillBoard").transform.rotation.eulerAngles);
+			Camera.main.transform.eulerAngles = new Vector3(0, 0, 30);
+			play.Run("wait 0.1");
+			Assert.Equal(30f, GameObject.Find("BillBoard").transform.eulerAngles.z);
 			Assert.Same(GameObject.Find("back").GetComponent<back>().maps[Global.Stage], GameObject.Find("back").GetComponent<SpriteRenderer>().sprite);
 			play.Run("show");
 			Assert.Contains("Currently allocated", play.Output);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +61,21 @@ public class MenuTests
 			play.Start("wait 3");
 			Assert.Equal(0.8f, Global.MasterVolume);
 			Assert.Equal(0.25f, Global.SeVolume);
+		}
+	}
+
+	[Fact]
+	public void TheMusicFollowsTheSlidersInTheGamesOptions()
+	{
+		using (Play play = new Play())
+		{
+			play.Save(s => s.DemoFlag = false).Start("wait 2", "press ButtonMenu MenuMgr.OnClickMenu", "wait 1", "press ButtonOption MenuMgr.OnClickOption", "wait 1",
+				"slide BgmVolumeSlider 0.5", "wait 0.5");
+			Assert.Equal(0.5f, Global.BgmVolume);
+			Assert.Contains(Engine.Objects.Where(go => go.name == "BGMPlayer").Select(go => go.GetComponent<AudioSource>()),
+				music => music.isPlaying && Mathf.Abs(music.volume - 0.6f * 1.6f * 0.5f) < 1e-4f);
+			play.Run("key Escape", "wait 0.1");
+			Assert.Equal(10000f, GameMgr._backOption.transform.localPosition.x);
 		}
 	}
 

@@ -94,6 +94,8 @@ public class RewardTests
 			Assert.Equal(0f, Global.saveData.PlusCoin + Global.saveData.PlusWeapon + Global.saveData.PlusHp);
 			Assert.False(Global.TreasureBoxBackFlag);
 			play.Run("wait 2");
+			string rain = x8 == "ButtonEarnCoinX3" ? "CoinRain" : x8 == "ButtonEarnWeaponX3" ? "WeaponRain" : "HpRain";
+			Assert.True(GameObject.Find("EffectController").transform.Find(rain).GetComponent<ParticleSystem>().isPlaying);
 			if (x8 == "ButtonEarnCoinX3") Assert.Equal(coin + plusCoin, Global.saveData.Coin);
 			else if (x8 == "ButtonEarnWeaponX3") Assert.Equal(str + plusStr, Global.saveData.PlayerStr);
 			else Assert.Equal(hpMax + plusHp, Global.saveData.PlayerHpMax);

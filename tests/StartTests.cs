@@ -13,6 +13,7 @@ public class StartTests
 			Assert.Equal("LV: 1", play.Label("TextLV"));
 			Assert.True(play.Load().DemoFlag);
 			Assert.Equal(1.6f, Global.MasterVolume);
+			Assert.Equal(1.0f, Global.BgmVolume);
 			Assert.Equal(0.5f, Global.SeVolume);
 		}
 	}
