@@ -64,13 +64,17 @@ public class CommandRunner
 					Input.Release();
 					break;
 				case "slide":
-					GameObject.Find(a[1]).GetComponent<Slider>().value = Number(a[2]);
+					GameObject slider = OnScreen(a[1]);
+					if (slider != null) slider.GetComponent<Slider>().value = Number(a[2]);
 					Frames(1);
 					break;
 				case "toggle":
-					GameObject toggled = GameObject.Find(a[1]);
-					toggled.GetComponent<Toggle>().isOn = a[3] == "on";
-					Call(toggled, a[2], a[3] == "on" ? "true" : "false");
+					GameObject toggled = OnScreen(a[1]);
+					if (toggled != null)
+					{
+						toggled.GetComponent<Toggle>().isOn = a[3] == "on";
+						Call(toggled, a[2], a[3] == "on" ? "true" : "false");
+					}
 					Frames(1);
 					break;
 				case "answer":
@@ -87,25 +91,26 @@ public class CommandRunner
 		}
 	}
 
-	/// Taps a button on screen (the game parks what it hides at x 10000); the scene wires it to Method of the Type component, on the button or on the object named after the Type.
+	/// The active object of that name, where the player can touch it (the game parks what it hides at x 10000).
+	static GameObject OnScreen(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go != null && Math.Abs(go.transform.position.x) < 5000) return go;
+		Console.WriteLine(name + " is not on screen");
+		return null;
+	}
+
+	/// Taps a button; the scene wires it to Method of the Type component, on the button or on the object named after the Type.
 	void Press(string objectName, string handler, string arg)
 	{
-		GameObject button = GameObject.Find(objectName);
-		if (button == null || Math.Abs(button.transform.position.x) >= 5000)
+		GameObject button = OnScreen(objectName);
+		ButtonObj buttonObj = button == null ? null : button.GetComponent<ButtonObj>();
+		if (buttonObj != null && !buttonObj.Enabled) Console.WriteLine(objectName + " is disabled");
+		else if (buttonObj != null)
 		{
-			Console.WriteLine(objectName + " is not on screen");
-			Frames(1);
-			return;
+			buttonObj.Click();
+			Call(button, handler, arg);
 		}
-		ButtonObj buttonObj = button.GetComponent<ButtonObj>();
-		if (!buttonObj.Enabled)
-		{
-			Console.WriteLine(objectName + " is disabled");
-			Frames(1);
-			return;
-		}
-		buttonObj.Click();
-		Call(button, handler, arg);
 		Frames(1);
 	}
 
