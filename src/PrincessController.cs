@@ -14,11 +14,7 @@ public class PrincessController : Token
 
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (GameMgr._state != GameMgr.eState.Main || !transform.Find("thankYou").gameObject.activeSelf) {
-			return;
-		}
-		string layerName = LayerMask.LayerToName(other.gameObject.layer);
-		if (layerName == "Player" || layerName == "PlayerMage") {
+		if (FreedAndTouched(other)) {
 			Global.Pause();
 			GameObject.Find("ThankYouMgr").GetComponent<ThankYouMgr>().OpenThankYou();
 		}

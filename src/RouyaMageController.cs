@@ -36,11 +36,7 @@ public class RouyaMageController : Token
 
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (GameMgr._state != GameMgr.eState.Main || !transform.Find("thankYou").gameObject.activeSelf) {
-			return;
-		}
-		string layerName = LayerMask.LayerToName(other.gameObject.layer);
-		if (layerName == "Player" || layerName == "PlayerMage") {
+		if (FreedAndTouched(other)) {
 			Global.Pause();
 			GameObject.Find("ThankYouMageMgr").GetComponent<ThankYouMageMgr>().OpenThankYouMage();
 		}

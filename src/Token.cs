@@ -129,6 +129,16 @@ public class Token : MonoBehaviour
 		X = _homeX;
 	}
 
+	/// Whether a hero touches this character in play once its cage is open (its thankYou shows).
+	protected bool FreedAndTouched(Collider2D other)
+	{
+		if (GameMgr._state != GameMgr.eState.Main || !transform.Find("thankYou").gameObject.activeSelf) {
+			return false;
+		}
+		string layerName = LayerMask.LayerToName(other.gameObject.layer);
+		return layerName == "Player" || layerName == "PlayerMage";
+	}
+
 	/// Back at once from being away.
 	protected void Return()
 	{
