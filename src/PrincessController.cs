@@ -8,6 +8,7 @@ public class PrincessController : Token
 	/// Walks down to the castle with the hero.
 	public void GoCastle()
 	{
+		Return();
 		GetComponent<Animator>().SetInteger("Walk", 2);
 		iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(X, Y - 2.4f, 0), "time", 1f, "easeType", "linear"));
 	}

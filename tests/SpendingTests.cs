@@ -144,6 +144,17 @@ public class SpendingTests
 	}
 
 	[Fact]
+	public void TappingAMiracleItemSelectsIt()
+	{
+		using (Play play = new Play())
+		{
+			play.Save(s => { s.DemoFlag = false; s.MiracleItemLV[3] = 2; }).Start("wait 2", "press ButtonMiracle GameMgr.OnClickMiracle", "wait 1",
+				"press ImageMiracle3 MiracleItem.pointerDown", "wait 0.2");
+			Assert.Equal("LEVEL: 2", play.Label("TextItemLevel"));
+		}
+	}
+
+	[Fact]
 	public void WithTooLittleExperienceNoSkillUnlocks()
 	{
 		using (Play play = new Play())

@@ -87,7 +87,9 @@ public class StoryTests
 			Assert.True(dia >= 1f);
 			Assert.Equal("EARN  " + dia + "  DIAMOND", play.Label("TextEarnDiamond"));
 			Assert.Equal("DIST: " + Mathf.Round(Global.saveData.Distance) + "km", play.Label("TextDistThankYou"));
-			play.Run("press ButtonGoBackToTheCastle ThankYouMgr.OnClickGoBackToTheCastle", "wait 4");
+			play.Run("press ButtonGoCastle ThankYouMgr.OnClickGoBackToTheCastle", "wait 0.7");
+			Assert.Equal(0.8f, GameMgr._princessController.X, 2);
+			play.Run("wait 3.3");
 			SaveData saved = play.Load();
 			Assert.Equal(0f, saved.Distance);
 			Assert.Equal(saved.PlayerHpMax, saved.PlayerHp);
