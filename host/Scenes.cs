@@ -97,10 +97,11 @@ public static class Scenes
 			"colorPanel2", "colorPanel3", "colorPanel4", "colorPanel5", "backTeleportBlue" })
 			Panel(name);
 		for (int i = 0; i < 27; i++) Panel("backTeleport" + i);
+		Transform miracle = GameObject.Find("backMiracle").transform, miracleMage = GameObject.Find("backMiracleMage").transform;
 		for (int i = 0; i < 25; i++)
 		{
-			Make("ImageMiracle" + i, GameObject.Find("backMiracle").transform, typeof(MiracleItem)).GetComponent<MiracleItem>().miracleItemNo = i;
-			Make("ImageMiracleMage" + i, GameObject.Find("backMiracleMage").transform, typeof(MiracleItem)).GetComponent<MiracleItem>().miracleItemNo = i;
+			Make("ImageMiracle" + i, miracle, typeof(MiracleItem)).GetComponent<MiracleItem>().miracleItemNo = i;
+			Make("ImageMiracleMage" + i, miracleMage, typeof(MiracleItem)).GetComponent<MiracleItem>().miracleItemNo = i;
 		}
 		Transform hero = Panel("backHero").transform;
 		foreach (string name in new[] { "ButtonChangeBrave", "ButtonChangeMage" })
