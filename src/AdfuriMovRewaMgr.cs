@@ -58,6 +58,9 @@ public class AdfuriMovRewaMgr : MonoBehaviour
 			Global.PlusWeapon = Global.saveData.PlusWeapon;
 			Global.PlusWeaponDec = Global.PlusWeapon / 15.0f;
 			
+			Global.PlusDia += Global.saveData.PlusDia;
+			Global.PlusDiaDec = Global.PlusDia / 15.0f;
+			
 			// Saved bonuses are cleared only after being copied into Global, so the effects below
 			// test the Global copies.
 			Global.saveData.PlusCoin = 0;

@@ -735,10 +735,10 @@ public class BossMonster : Token {
 				
 				if (criticalFlag) {
 					if (Global.saveData.CriticalAttackStatus == 1) {
-						// With the critical skill on, a skill bonus of 1 + 0.05 * level is added
-						// to the critical hit before the item multiplier. For example, str 1000,
-						// CriticalDamage 3, level 10, item 0 gives 10 * 3 + 1.5 = 31.5.
-						Damage(((Global.GetPlayerStr() / 100.0f) * Global.saveData.CriticalDamage + (1 + 0.05f * Global.saveData.CriticalAttackLV)) * (1 + 0.05f * Global.saveData.MiracleItemLV[24]));
+						// With the critical skill on, a skill bonus of 1 + 0.05 * level multiplies
+						// the critical hit before the item multiplier. For example, str 1000,
+						// CriticalDamage 3, level 10, item 0 gives 10 * 3 * 1.5 = 45.
+						Damage(((Global.GetPlayerStr() / 100.0f) * Global.saveData.CriticalDamage * (1 + 0.05f * Global.saveData.CriticalAttackLV)) * (1 + 0.05f * Global.saveData.MiracleItemLV[24]));
 					}
 					else {
 						Damage((Global.GetPlayerStr() / 100.0f) * Global.saveData.CriticalDamage * (1 + 0.05f * Global.saveData.MiracleItemLV[24]));

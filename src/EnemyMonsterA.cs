@@ -539,16 +539,16 @@ public class EnemyMonsterA : EnemyMonsterBase
 				v.y = Util.SinEx(z) * spd;
 				// When the chosen direction points away from the player, it is flipped with a 50%
 				// chance, so type 35 leans toward the player without always chasing.
-				if (   (X < Global._playerObject.transform.localPosition.x && v.x > 0) 
-					|| (X > Global._playerObject.transform.localPosition.x && v.x < 0))
+				if (   (X < Global._playerObject.transform.localPosition.x && v.x < 0) 
+					|| (X > Global._playerObject.transform.localPosition.x && v.x > 0))
 				{
 					if (Random.Range(0,2) == 0)
 					{
 						v.x = -v.x;
 					}
 				}
-				if (   (Y < Global._playerObject.transform.localPosition.y && v.y > 0) 
-					|| (Y > Global._playerObject.transform.localPosition.y && v.y < 0))
+				if (   (Y < Global._playerObject.transform.localPosition.y && v.y < 0) 
+					|| (Y > Global._playerObject.transform.localPosition.y && v.y > 0))
 				{
 					if (Random.Range(0,2) == 0)
 					{

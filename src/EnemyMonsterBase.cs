@@ -85,8 +85,8 @@ public class EnemyMonsterBase : Token
 			return;
 		}
 
-		// Damage clamps hp to 0, so this stops a dead monster from paying coins and XP again on a
-		// later contact.
+		// Damage clamps hp to 0 outside stage 12, so this stops a dead monster from paying coins
+		// and XP again on a later contact.
 		if (_hp == 0) {
 			return;
 		}
@@ -126,8 +126,8 @@ public class EnemyMonsterBase : Token
 			} else if (Random.Range (0.0f, 1.0f) <= Global.GetCriticalChance ()) {
 				if (Global.saveData.CriticalAttackStatus == 1) {
 					// Worked example with str 1000, CriticalDamage 2, CriticalAttackLV 10 and item
-					// level 0: 1000/100*2 = 20, plus 1+0.5 = 21.5, times 1 = 21.5.
-					Damage ((Global.GetPlayerStr () / 100 * Global.saveData.CriticalDamage + (1f + 0.05f * Global.saveData.CriticalAttackLV)) * (1f + 0.05f * Global.saveData.MiracleItemLV [24]));
+					// level 0: 1000/100*2 = 20, times 1+0.5 = 30, times 1 = 30.
+					Damage ((Global.GetPlayerStr () / 100 * Global.saveData.CriticalDamage * (1f + 0.05f * Global.saveData.CriticalAttackLV)) * (1f + 0.05f * Global.saveData.MiracleItemLV [24]));
 				} else {
 					Damage (Global.GetPlayerStr () / 100 * Global.saveData.CriticalDamage * (1f + 0.05f * Global.saveData.MiracleItemLV [24]));
 				}
@@ -654,8 +654,8 @@ public class EnemyMonsterBase : Token
 	}
 
 	/// <summary>
-	/// Lowers hp, clamps it at 0 and starts the death handling. Callers read _hp right after this
-	/// to choose between hit and death effects.
+	/// Lowers hp, clamps it at 0 (not at stage 12) and starts the death handling. Callers read _hp
+	/// right after this to choose between hit and death effects.
 	/// </summary>
 	private void Damage (float val)
 	{
@@ -667,10 +667,8 @@ public class EnemyMonsterBase : Token
 		}
 
 		if (_hp <= 0) {
-			_hp = 0;
-
-			// At stage 12 the boss is not vanished here; only VanishBoss or DamageBoss effects
-			// run.
+			// At stage 12 hp is not clamped: the boss takes hits down to -5, showing DamageBoss,
+			// and VanishBoss removes it below that.
 			if (Global.Stage == 12) { //ボス
 				if (_hp < (-1) * 5) {
 					VanishBoss ();
@@ -678,6 +676,7 @@ public class EnemyMonsterBase : Token
 					DamageBoss ();
 				}
 			} else {
+				_hp = 0;
 				// PlayerSelect 0 takes the coin transform bonus; any other value takes the diamond
 				// steal bonus.
 				if (Global.saveData.PlayerSelect == 0) {

@@ -637,6 +637,9 @@ public class Global{
             // gives a step of 2.
             _plusCoinDec = _plusCoin / 15f;
 
+            if( float.IsPositiveInfinity( saveData.PlusDia ) == true ) {
+                saveData.PlusDia = 3.4e+38f;
+            }
             _plusDia = saveData.PlusDia;
             _plusDiaDec = _plusDia / 15f;
 

@@ -294,7 +294,6 @@ public class MenuMgr : MonoBehaviour
 				stream = new System.IO.FileStream (imagePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None);
 			} catch {
 				isFileLocked = true;
-				errorFlag = true;
 			} finally {
 				if (stream != null) {
 					stream.Close ();
@@ -395,7 +394,6 @@ public class MenuMgr : MonoBehaviour
 				stream = new System.IO.FileStream (imagePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None);
 			} catch {
 				isFileLocked = true;
-				errorFlag = true;
 			} finally {
 				if (stream != null) {
 					stream.Close ();

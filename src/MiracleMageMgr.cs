@@ -317,10 +317,9 @@ public class MiracleMageMgr : MonoBehaviour
 			GameObject.Find("TextItemLevelMage").GetComponent<TextObj>().Label = string.Format("LEVEL: {0}", Mathf.Round(Global.GetMiracleItemLVMage(miracleNo)));
 			GameObject.Find("TextItemDescMage").GetComponent<TextObj>().Label = GetMiracleDesc(miracleNo);
 			
-			// This check subtracts 0.5, unlike the ones in Start and GoToLevelUp. It lets a float
-			// diamond total just under the integer price still enable the button here, while the
-			// other places keep it disabled.
-			if (Global.saveData.Dia < Mathf.Pow(2f, Mathf.Round(Global.GetMiracleItemLVMage(miracleNo))) - 0.5f)
+			// The same check as in Start and GoToLevelUp: a diamond total under the price keeps the
+			// button disabled.
+			if (Global.saveData.Dia < Mathf.Pow(2f, Mathf.Round(Global.GetMiracleItemLVMage(miracleNo))))
 			{
 				GameObject.Find("ButtonLevelUpMage").GetComponent<ButtonObj>().Enabled = false;
 			}

@@ -326,7 +326,7 @@ public class MiracleMgr : MonoBehaviour
             GameObject.Find ("TextItemName").GetComponent<TextObj>().Label = miracleName[miracleNo];
             GameObject.Find ("TextItemLevel").GetComponent<TextObj>().Label = string.Format("LEVEL: {0}", Mathf.Round(Global.saveData.MiracleItemLV[miracleNo]));
             GameObject.Find ("TextItemDesc").GetComponent<TextObj>().Label = GetMiracleDesc(miracleNo);
-            if (Global.saveData.Dia < Mathf.Pow(2, Mathf.Round(Global.saveData.MiracleItemLV[miracleNo])) - .5f) {
+            if (Global.saveData.Dia < Mathf.Pow(2, Mathf.Round(Global.saveData.MiracleItemLV[miracleNo]))) {
                 GameObject.Find("ButtonLevelUp").GetComponent<ButtonObj>().Enabled = false;
             }
             else {

@@ -138,8 +138,8 @@ public class ReviewMgr : MonoBehaviour {
 				try {
 					isFileExists = File.Exists(imagePath);
 				}catch(Exception){
-					// Any failed check sets errorFlag for good, so one locked frame still drops
-					// the image even if a later frame succeeds.
+					// A failed existence check sets errorFlag for good; a locked frame only
+					// waits for the next one.
 					errorFlag = true;
 				}
 				//ファイルのロック判定
@@ -150,7 +150,6 @@ public class ReviewMgr : MonoBehaviour {
 					stream = new FileStream(imagePath, FileMode.Open, FileAccess.Read, FileShare.None);
 				}catch(Exception){
 					isFileLocked = true;
-					errorFlag = true;
 				}finally{
 					// The handle is closed at once so it does not itself keep the file locked.
 					if (stream != null) stream.Close();

@@ -196,7 +196,6 @@ public class ThankYouMageMgr : MonoBehaviour
 				stream = new System.IO.FileStream(imagePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None);
 			} catch {
 				isFileLocked = true;
-				errorFlag = true;
 			} finally {
 				if (stream != null)
 					stream.Close();

@@ -196,7 +196,6 @@ public class ThankYouMgr : MonoBehaviour {
 					stream = new FileStream( imagePath, FileMode.Open, FileAccess.Read, FileShare.None); 
 				} catch { 
 					isFileLocked = true;
-					errorFlag = true;
 				} finally { 
 					if (stream != null) stream.Close(); 
 				}

@@ -136,11 +136,10 @@ public class TreasureBox : Token {
 
 				if (critical) {
 					if (Global.saveData.CriticalAttackStatus == 1) {	//聖なる剣中ならダメージ合計にクリティカルLV補正
-						// With the holy sword active, the critical level bonus is added to the
-						// product of strength and crit damage, not multiplied into it. At str
-						// 1000, crit damage 2 and level 4, that gives (20 + 1.2) before the
-						// item-24 multiplier.
-						Damage((Global.GetPlayerStr() / 100 * Global.saveData.CriticalDamage + (1 + 0.05f*Global.saveData.CriticalAttackLV))
+						// With the holy sword active, the critical level bonus multiplies the
+						// product of strength and crit damage. At str 1000, crit damage 2 and
+						// level 4, that gives (20 * 1.2) before the item-24 multiplier.
+						Damage((Global.GetPlayerStr() / 100 * Global.saveData.CriticalDamage * (1 + 0.05f*Global.saveData.CriticalAttackLV))
 						* (1 + 0.05f*Global.saveData.MiracleItemLV[24]));
 					}
 					else {

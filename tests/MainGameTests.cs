@@ -107,6 +107,52 @@ public class MainGameTests
 	}
 
 	[Fact]
+	public void TheHolySwordMultipliesACriticalHit()
+	{
+		using (Play play = new Play())
+		{
+			play.Save(s => { s.DemoFlag = false; s.CriticalChance = 1; s.CriticalDamage = 1; s.CriticalAttackStatus = 1; s.CriticalAttackLV = 20;
+				s.CriticalAttackEffectEndTime = System.DateTime.Now.AddHours(1); }).Start("wait 4");
+			play.Chase(GameObject.Find("EnemyMonster(Clone)").GetComponent<EnemyMonsterBase>(), 10);
+			Assert.Equal("3/5", play.Label("TextMonsterHp"));
+		}
+	}
+
+	[Fact]
+	public void AtTheLastStageAMonsterBeatenFarPastZeroVanishes()
+	{
+		using (Play play = new Play())
+		{
+			play.Save(s => { s.DemoFlag = false; s.ContinueStage = 13; s.PlayerStr = 100000; s.CriticalChance = 0; }).Start("wait 4");
+			Assert.Equal(12, Global.Stage);
+			EnemyMonsterBase monster = GameObject.Find("EnemyMonster(Clone)").GetComponent<EnemyMonsterBase>();
+			play.Chase(monster, 10).Run("wait 1");
+			Assert.False(monster.Exists);
+		}
+	}
+
+	[Fact]
+	public void ARovingMonsterLeansTowardTheHero()
+	{
+		using (Play play = new Play())
+		{
+			play.Save(s => { s.DemoFlag = false; s.Distance = 150; s.PlayerHp = s.PlayerHpMax = 1e9f; }).Start("wait 2");
+			System.Reflection.FieldInfo no = typeof(EnemyMonsterBase).GetField("_no", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			EnemyMonsterA monster = play.Await<EnemyMonsterA>(e => (int)no.GetValue(e) == 35, 60);
+			int toward = 0, away = 0;
+			for (int i = 0; i < 900; i++)
+			{
+				play.Run("wait 0.0167");
+				Vector2 v = monster.RigidBody.velocity;
+				Vector3 hero = Global._playerObject.transform.localPosition;
+				if (v.x != 0) { if (v.x > 0 == hero.x > monster.X) toward++; else away++; }
+				if (v.y != 0) { if (v.y > 0 == hero.y > monster.Y) toward++; else away++; }
+			}
+			Assert.True(toward > away, toward + " toward, " + away + " away");
+		}
+	}
+
+	[Fact]
 	public void TheMageFightsWithHerOwnStrengthAndExperience()
 	{
 		using (Play play = new Play())

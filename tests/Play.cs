@@ -150,6 +150,13 @@ public sealed class Play : IDisposable
 		return this;
 	}
 
+	/// Runs the commands while the newest screenshot is held open, as while it is still being written.
+	public Play HoldingScreenshot(params string[] commands)
+	{
+		FileInfo shot = new DirectoryInfo(Global.ScreenShotFolder).GetFiles("screenshot*.png").OrderBy(f => f.LastWriteTimeUtc).Last();
+		using (new FileStream(shot.FullName, FileMode.Open, FileAccess.Read, FileShare.None)) return Run(commands);
+	}
+
 	public void Dispose()
 	{
 		Console.SetOut(console);

@@ -53,6 +53,18 @@ public class RewardTests
 	}
 
 	[Fact]
+	public void TheHolySwordMultipliesACriticalHitOnABox()
+	{
+		using (Play play = new Play())
+		{
+			play.Save(s => { s.DemoFlag = false; s.MiracleItemLV[13] = 25; s.CriticalChance = 1; s.CriticalDamage = 1; s.CriticalAttackStatus = 1; s.CriticalAttackLV = 20;
+				s.CriticalAttackEffectEndTime = System.DateTime.Now.AddHours(1); }).Start();
+			play.Chase(play.Await<TreasureBox>(b => true, 30), 5);
+			Assert.Equal(2f, Global.MonsterHpMax - Global.MonsterHp);
+		}
+	}
+
+	[Fact]
 	public void ClosingTheBoxTakesNothing()
 	{
 		using (Play play = new Play())
@@ -87,6 +99,8 @@ public class RewardTests
 			float plusCoin = Mathf.Round(Global.GetLevelPow() * 70 * 8 + coin * 0.04f * 8);
 			float plusStr = Mathf.Round(str * 0.04f * 8), plusHp = Mathf.Round(hpMax * 0.04f * 8);
 			string handler = x8 == "ButtonEarnCoinX3" ? "OnClickEarnCoinX3" : x8 == "ButtonEarnWeaponX3" ? "OnClickEarnWeaponX3" : "OnClickEarnHpPotionX3";
+			float dia = now.Dia;
+			now.PlusDia = 30;
 			play.Run("press " + x8 + " TreasureBoxMgr." + handler, "wait 0.6");
 			Assert.Contains("ad shown", play.Output);
 			SaveData saved = play.Load();
@@ -99,6 +113,7 @@ public class RewardTests
 			if (x8 == "ButtonEarnCoinX3") Assert.Equal(coin + plusCoin, Global.saveData.Coin);
 			else if (x8 == "ButtonEarnWeaponX3") Assert.Equal(str + plusStr, Global.saveData.PlayerStr);
 			else Assert.Equal(hpMax + plusHp, Global.saveData.PlayerHpMax);
+			Assert.Equal(dia + 30, Global.saveData.Dia);
 		}
 	}
 
@@ -151,7 +166,7 @@ public class RewardTests
 			play.Save(Fallen).Start("wait 5");
 			Assert.Equal(GameMgr.eState.GameoverReview, GameMgr._state);
 			Assert.Equal("DIST: 300km", play.Label("TextDistReview"));
-			play.Run("press ButtonReviewShare ReviewMgr.OnClickShare", "wait 2");
+			play.HoldingScreenshot("press ButtonReviewShare ReviewMgr.OnClickShare", "wait 1").Run("wait 1");
 			Assert.Contains("share: ", play.Output);
 			Assert.Contains(Global.ScreenShotFolder + Global.ScreenShotFileName, play.Output);
 			Assert.True(File.Exists(Global.ScreenShotFolder + Global.ScreenShotFileName));
@@ -172,12 +187,16 @@ public class RewardTests
 			string folder = Global.ScreenShotFolder;
 			Directory.CreateDirectory(folder);
 			File.WriteAllText(folder + "screenshot1.png", "old");
-			play.Run("wait 2", "press ButtonMenu MenuMgr.OnClickMenu", "wait 1", "press ButtonScreenShot MenuMgr.OnClickScreenShot", "wait 2");
+			play.Run("wait 2", "press ButtonMenu MenuMgr.OnClickMenu", "wait 1", "press ButtonScreenShot MenuMgr.OnClickScreenShot", "wait 0.2")
+				.HoldingScreenshot("wait 1").Run("wait 1");
 			string[] shots = Directory.GetFiles(folder, "screenshot*.png");
 			Assert.Single(shots);
 			Assert.Contains("share: REACHED UP TO 42km!!", play.Output);
 			Assert.Contains(" " + shots[0], play.Output);
 			Assert.True(play.Enabled("ButtonScreenShot"));
+			play.Run("press ButtonShare MenuMgr.OnClickShare", "wait 0.2").HoldingScreenshot("wait 1").Run("wait 1");
+			shots = Directory.GetFiles(folder, "screenshot*.png");
+			Assert.Contains(" " + shots[0], play.Output);
 		}
 	}
 }

@@ -87,6 +87,8 @@ public class StoryTests
 			Assert.True(dia >= 1f);
 			Assert.Equal("EARN  " + dia + "  DIAMOND", play.Label("TextEarnDiamond"));
 			Assert.Equal("DIST: " + Mathf.Round(Global.saveData.Distance) + "km", play.Label("TextDistThankYou"));
+			play.Run("press ButtonThankYouShare ThankYouMgr.OnClickShare", "wait 0.2").HoldingScreenshot("wait 1").Run("wait 1");
+			Assert.Contains(" " + Global.ScreenShotFolder + Global.ScreenShotFileName, play.Output);
 			play.Run("press ButtonGoCastle ThankYouMgr.OnClickGoBackToTheCastle", "wait 0.7");
 			Assert.Equal(0.8f, GameMgr._princessController.X, 2);
 			play.Run("wait 3.3");
@@ -130,6 +132,8 @@ public class StoryTests
 			play.Run("wait 15");
 			play.Chase(GameMgr._rouyaMageController, 10).Run("wait 1");
 			Assert.Equal(1, Global.saveData.ThankYouMageFlag);
+			play.Run("press ButtonThankYouMageShare ThankYouMageMgr.OnClickShare", "wait 0.2").HoldingScreenshot("wait 1").Run("wait 1");
+			Assert.Contains(" " + Global.ScreenShotFolder + Global.ScreenShotFileName, play.Output);
 			play.Run("press ButtonMakeFriendMage ThankYouMageMgr.OnClickMakeFriendMage", "wait 3");
 			Assert.Equal(GameMgr.eState.Main, GameMgr._state);
 			SaveData saved = play.Load();
