@@ -111,8 +111,7 @@ public class MainGameTests
 	{
 		using (Play play = new Play())
 		{
-			play.Save(s => { s.DemoFlag = false; s.CriticalChance = 1; s.CriticalDamage = 1; s.CriticalAttackStatus = 1; s.CriticalAttackLV = 20;
-				s.CriticalAttackEffectEndTime = System.DateTime.Now.AddHours(1); }).Start("wait 4");
+			play.Save(Play.HolySword).Start("wait 4");
 			play.Chase(GameObject.Find("EnemyMonster(Clone)").GetComponent<EnemyMonsterBase>(), 10);
 			Assert.Equal("3/5", play.Label("TextMonsterHp"));
 		}

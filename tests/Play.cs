@@ -70,6 +70,18 @@ public sealed class Play : IDisposable
 		s.FireBallCoolDownSec = 720;
 	}
 
+	/// A save with the holy sword on for the next hour: every blow of the brave is a critical of
+	/// 1x strength, which the sword's level 20 doubles.
+	public static void HolySword(SaveData s)
+	{
+		s.DemoFlag = false;
+		s.CriticalChance = 1;
+		s.CriticalDamage = 1;
+		s.CriticalAttackStatus = 1;
+		s.CriticalAttackLV = 20;
+		s.CriticalAttackEffectEndTime = DateTime.Now.AddHours(1);
+	}
+
 	/// What the save file holds now.
 	public SaveData Load()
 	{

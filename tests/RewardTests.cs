@@ -57,8 +57,7 @@ public class RewardTests
 	{
 		using (Play play = new Play())
 		{
-			play.Save(s => { s.DemoFlag = false; s.MiracleItemLV[13] = 25; s.CriticalChance = 1; s.CriticalDamage = 1; s.CriticalAttackStatus = 1; s.CriticalAttackLV = 20;
-				s.CriticalAttackEffectEndTime = System.DateTime.Now.AddHours(1); }).Start();
+			play.Save(s => { Play.HolySword(s); s.MiracleItemLV[13] = 25; }).Start();
 			play.Chase(play.Await<TreasureBox>(b => true, 30), 5);
 			Assert.Equal(2f, Global.MonsterHpMax - Global.MonsterHp);
 		}
