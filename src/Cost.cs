@@ -9,7 +9,7 @@ public class Cost
 		int initTower = 8; //初期タワー作成コスト
 
 		// Each tower raises the next by 1.3x: 0 towers cost 8, 2 towers 8*1.69 = 13 (truncated).
-		float tRate = Mathf.Pow(1.3f , (float)towerNum);
+		float tRate = Mathf.Pow(1.3f , towerNum);
 
 		return (int)(initTower*tRate);
 	}

@@ -35,7 +35,7 @@ public class EnemyMonster : EnemyMonsterBase
 
 		// The pool for this enemyNo may be full, in which case Add yields null and no enemy is set
 		// up.
-		EnemyMonster mon = (EnemyMonster)parent[enemyNo].Add(enemyX, enemyYL, 0, 0);
+		EnemyMonster mon = parent[enemyNo].Add(enemyX, enemyYL, 0, 0);
 		if (mon == null)
 		{
 			return null;
@@ -585,7 +585,7 @@ public class EnemyMonster : EnemyMonsterBase
 		// 1e8 or more; DashLV 5e7 gives a rate of 0.65.
 		if (Global.saveData.DashStatus == 1 && Global.saveData.PlayerSelect == 0)
 		{
-			float dlv = (float)Global.saveData.DashLV;
+			float dlv = Global.saveData.DashLV;
 			if (dlv > 1e8f)
 			{
 				dlv = 1e8f;

@@ -12,7 +12,7 @@ public class EnemyMonsterB : EnemyMonsterBase {
 		// by 153.6. At y = 614.4, (614.4 - 153.6) / 230.4 = 2, so epoch 2. A player below the
 		// first cycle rounds to a negative epoch and nothing spawns.
 		float epochY = (Global._playerObject.transform.position.y - 153.6f) / (153.6f * 1.5f);
-		int epoch = (int)Mathf.RoundToInt(epochY);
+		int epoch = Mathf.RoundToInt(epochY);
 		if(epoch < 0) {
 			return null;
 		}

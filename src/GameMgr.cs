@@ -849,23 +849,23 @@ public class GameMgr : MonoBehaviour
         int t = 5000;
         if (0 <= Global.saveData.ColorPanelTime && Global.saveData.ColorPanelTime <= t)
         {
-            _colorPanel.GetComponent<Image>().color = new Color(255f / 255f, 234f / 255f, 118f / 255f, ((60f * ((float)Global.saveData.ColorPanelTime / (float)t)) / 255f));
+            _colorPanel.GetComponent<Image>().color = new Color(255f / 255f, 234f / 255f, 118f / 255f, ((60f * (Global.saveData.ColorPanelTime / (float)t)) / 255f));
         }
         else if (t < Global.saveData.ColorPanelTime && Global.saveData.ColorPanelTime <= t * 2)
         {
-            _colorPanel.GetComponent<Image>().color = new Color(255f / 255f, ((234f + (-102f * ((float)(Global.saveData.ColorPanelTime - t) / (float)t))) / 255f), 118f / 255f, 60f / 255f);
+            _colorPanel.GetComponent<Image>().color = new Color(255f / 255f, ((234f + (-102f * ((Global.saveData.ColorPanelTime - t) / (float)t))) / 255f), 118f / 255f, 60f / 255f);
         }
         else if (t * 2 < Global.saveData.ColorPanelTime && Global.saveData.ColorPanelTime <= t * 3)
         {
-            _colorPanel.GetComponent<Image>().color = new Color(((255f + (-104f * ((float)(Global.saveData.ColorPanelTime - t * 2) / (float)t))) / 255f), ((132f + (-14f * ((float)(Global.saveData.ColorPanelTime - t * 2) / (float)t))) / 255f), ((118f + 137f * ((float)(Global.saveData.ColorPanelTime - t * 2) / (float)t))) / 255f, 60f / 255f);
+            _colorPanel.GetComponent<Image>().color = new Color(((255f + (-104f * ((Global.saveData.ColorPanelTime - t * 2) / (float)t))) / 255f), ((132f + (-14f * ((Global.saveData.ColorPanelTime - t * 2) / (float)t))) / 255f), ((118f + 137f * ((Global.saveData.ColorPanelTime - t * 2) / (float)t))) / 255f, 60f / 255f);
         }
         else if (t * 3 < Global.saveData.ColorPanelTime && Global.saveData.ColorPanelTime <= t * 4)
         {
-            _colorPanel.GetComponent<Image>().color = new Color(((151f + (-33f * ((float)(Global.saveData.ColorPanelTime - t * 3) / (float)t))) / 255f), ((118f + 137f * ((float)(Global.saveData.ColorPanelTime - t * 3) / (float)t))) / 255f, 255f / 255f, 60f / 255f);
+            _colorPanel.GetComponent<Image>().color = new Color(((151f + (-33f * ((Global.saveData.ColorPanelTime - t * 3) / (float)t))) / 255f), ((118f + 137f * ((Global.saveData.ColorPanelTime - t * 3) / (float)t))) / 255f, 255f / 255f, 60f / 255f);
         }
         else if (t * 4 < Global.saveData.ColorPanelTime && Global.saveData.ColorPanelTime <= t * 5)
         {
-            _colorPanel.GetComponent<Image>().color = new Color(118f / 255f, 255f / 255f, 255f / 255f, ((60f + (-60f * ((float)(Global.saveData.ColorPanelTime - t * 4) / (float)t))) / 255f));
+            _colorPanel.GetComponent<Image>().color = new Color(118f / 255f, 255f / 255f, 255f / 255f, ((60f + (-60f * ((Global.saveData.ColorPanelTime - t * 4) / (float)t))) / 255f));
         }
 
         ChangeSelMode(GameMgr.eSelMode.None);
@@ -1501,28 +1501,28 @@ public class GameMgr : MonoBehaviour
         // gives alpha 30/255.
         if (0 <= Global.saveData.ColorPanelTime && Global.saveData.ColorPanelTime <= t)
         {
-            _colorPanel.GetComponent<Image>().color = new Color(255f / 255f, 234f / 255f, 118f / 255f, ((60f * ((float)Global.saveData.ColorPanelTime / (float)t)) / 255f));
+            _colorPanel.GetComponent<Image>().color = new Color(255f / 255f, 234f / 255f, 118f / 255f, ((60f * (Global.saveData.ColorPanelTime / (float)t)) / 255f));
         }
         else if (t < Global.saveData.ColorPanelTime && Global.saveData.ColorPanelTime <= t * 2)
         {
             // Phase 2 slides green from 234 down to 132. Alpha stays at 60/255.
-            _colorPanel.GetComponent<Image>().color = new Color(255f / 255f, ((234f + (-102f * ((float)(Global.saveData.ColorPanelTime - t) / (float)t))) / 255f), 118f / 255f, 60f / 255f);
+            _colorPanel.GetComponent<Image>().color = new Color(255f / 255f, ((234f + (-102f * ((Global.saveData.ColorPanelTime - t) / (float)t))) / 255f), 118f / 255f, 60f / 255f);
         }
         else if (t * 2 < Global.saveData.ColorPanelTime && Global.saveData.ColorPanelTime <= t * 3)
         {
             // Phase 3 moves red 255 to 151, green 132 to 118, and blue 118 to 255.
-            _colorPanel.GetComponent<Image>().color = new Color(((255f + (-104f * ((float)(Global.saveData.ColorPanelTime - t * 2) / (float)t))) / 255f), ((132f + (-14f * ((float)(Global.saveData.ColorPanelTime - t * 2) / (float)t))) / 255f), ((118f + 137f * ((float)(Global.saveData.ColorPanelTime - t * 2) / (float)t))) / 255f, 60f / 255f);
+            _colorPanel.GetComponent<Image>().color = new Color(((255f + (-104f * ((Global.saveData.ColorPanelTime - t * 2) / (float)t))) / 255f), ((132f + (-14f * ((Global.saveData.ColorPanelTime - t * 2) / (float)t))) / 255f), ((118f + 137f * ((Global.saveData.ColorPanelTime - t * 2) / (float)t))) / 255f, 60f / 255f);
         }
         else if (t * 3 < Global.saveData.ColorPanelTime && Global.saveData.ColorPanelTime <= t * 4)
         {
             // Phase 4 moves red 151 to 118 and green 118 to 255, with blue held at 255.
-            _colorPanel.GetComponent<Image>().color = new Color(((151f + (-33f * ((float)(Global.saveData.ColorPanelTime - t * 3) / (float)t))) / 255f), ((118f + 137f * ((float)(Global.saveData.ColorPanelTime - t * 3) / (float)t))) / 255f, 255f / 255f, 60f / 255f);
+            _colorPanel.GetComponent<Image>().color = new Color(((151f + (-33f * ((Global.saveData.ColorPanelTime - t * 3) / (float)t))) / 255f), ((118f + 137f * ((Global.saveData.ColorPanelTime - t * 3) / (float)t))) / 255f, 255f / 255f, 60f / 255f);
         }
         else if (t * 4 < Global.saveData.ColorPanelTime && Global.saveData.ColorPanelTime <= t * 5)
         {
             // Phase 5 fades the cyan tint out. Alpha goes from 60/255 back to 0, so the wrap to
             // tick 0 is seamless.
-            _colorPanel.GetComponent<Image>().color = new Color(118f / 255f, 255f / 255f, 255f / 255f, ((60f + (-60f * ((float)(Global.saveData.ColorPanelTime - t * 4) / (float)t))) / 255f));
+            _colorPanel.GetComponent<Image>().color = new Color(118f / 255f, 255f / 255f, 255f / 255f, ((60f + (-60f * ((Global.saveData.ColorPanelTime - t * 4) / (float)t))) / 255f));
         }
 
         if (_toCameraCount > 0)
@@ -2195,7 +2195,7 @@ public class GameMgr : MonoBehaviour
 
             // The camera moves by the same j units as Distance, so the view stays over the player
             // after the jump.
-            float _value = ((float)Camera.main.transform.position.y + j);
+            float _value = (Camera.main.transform.position.y + j);
 
             Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, _value, -10f);
             backBlue.transform.position = new Vector3(0f, _playerMageController.Y, 0f);

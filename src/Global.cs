@@ -1291,7 +1291,7 @@ public class Global{
         int level = Global.GetLevel();
         // 2 raised to the level and rounded. For example, level 10 gives 1024. Large levels
         // overflow to infinity in float.
-        float n = Mathf.Round( Mathf.Pow(2.0f, (float)level) );
+        float n = Mathf.Round( Mathf.Pow(2.0f, level) );
         return n;
     }
 

@@ -16,7 +16,7 @@ public class TowerParam {
 	}
 	public static float Firerate(int lv){
 		// Seconds between shots: level 1 gives 2.0, level 2 gives 1.8.
-		return 2.0f * Mathf.Pow (0.9f, (float)(lv - 1));
+		return 2.0f * Mathf.Pow (0.9f, lv - 1);
 	}
 	public static int Power(int lv){
 		return lv;
