@@ -4,11 +4,6 @@ public class EnemyMonster : EnemyMonsterBase
 {
 	public static TokenMgr<EnemyMonster>[] parent = new TokenMgr<EnemyMonster>[41];
 
-	private static iTweenAction tweenAction0;
-	private static iTweenAction tweenAction1;
-	private static iTweenAction tweenAction2;
-	private static iTweenAction tweenAction3;
-
 	// Use this for initialization
 	void Start()
 	{

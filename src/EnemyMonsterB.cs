@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class EnemyMonsterB : EnemyMonsterBase {
 	public static TokenMgr<EnemyMonsterB>[] parent = new TokenMgr<EnemyMonsterB>[41];
-	private static iTweenAction fg, fh, fi, fj;
 	// Use this for initialization
 	void Start () {
 	}

@@ -658,8 +658,4 @@ public class MiracleMageMgr : MonoBehaviour
 	/// </summary>
 	public static int selMiracleNo = 0;
 	public static int unlockedMiracleItemNum;
-
-	static iTweenAction ga;
-	static iTweenAction gb;
-	static iTweenAction gc;
 }
