@@ -334,8 +334,8 @@ public class GameMgr : MonoBehaviour
         _buttonSkillBomb.GetComponent<ButtonObj>().SetSeClick("se_skillBomb");
         if (Global.saveData.BombLV == 0)
         {
-            GameObject _ImageSkillBomb26 = GameObject.Find("ButtonSkillBomb");
-            _ImageSkillBomb26.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
+            GameObject _ImageSkillBomb = GameObject.Find("ButtonSkillBomb");
+            _ImageSkillBomb.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
             MyCanvas.Find<ButtonObj>("ButtonSkillBomb").Enabled = false;
         }
         else
@@ -354,8 +354,8 @@ public class GameMgr : MonoBehaviour
                 }
                 else if (Global.saveData.BombStatus == 2)
                 {
-                    GameObject _textSkillBombEffectSec = GameObject.Find("ButtonSkillBomb").transform.Find("TextBombCoolDownSec").gameObject;
-                    _textSkillBombEffectSec.SetActive(true);
+                    GameObject _textSkillBombCoolDownSec = GameObject.Find("ButtonSkillBomb").transform.Find("TextBombCoolDownSec").gameObject;
+                    _textSkillBombCoolDownSec.SetActive(true);
                 }
             }
         }
@@ -364,8 +364,8 @@ public class GameMgr : MonoBehaviour
         _buttonSkillDash.GetComponent<ButtonObj>().SetSeClick("se_skillDash");
         if (Global.saveData.DashLV == 0)
         {
-            GameObject _ImageSkillDash26 = GameObject.Find("ButtonSkillDash");
-            _ImageSkillDash26.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
+            GameObject _ImageSkillDash = GameObject.Find("ButtonSkillDash");
+            _ImageSkillDash.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
 
             MyCanvas.Find<ButtonObj>("ButtonSkillDash").Enabled = false;
         }
@@ -385,8 +385,8 @@ public class GameMgr : MonoBehaviour
                 }
                 else if (Global.saveData.DashStatus == 2)
                 {
-                    GameObject _textSkillDashEffectSec = GameObject.Find("ButtonSkillDash").transform.Find("TextDashCoolDownSec").gameObject;
-                    _textSkillDashEffectSec.SetActive(true);
+                    GameObject _textSkillDashCoolDownSec = GameObject.Find("ButtonSkillDash").transform.Find("TextDashCoolDownSec").gameObject;
+                    _textSkillDashCoolDownSec.SetActive(true);
                 }
             }
         }
@@ -395,8 +395,8 @@ public class GameMgr : MonoBehaviour
         _buttonSkillCriticalAttack.GetComponent<ButtonObj>().SetSeClick("se_skillCriticalAttack");
         if (Global.saveData.CriticalAttackLV == 0)
         {
-            GameObject _ImageSkillCriticalAttack26 = GameObject.Find("ButtonSkillCriticalAttack");
-            _ImageSkillCriticalAttack26.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
+            GameObject _ImageSkillCriticalAttack = GameObject.Find("ButtonSkillCriticalAttack");
+            _ImageSkillCriticalAttack.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
             MyCanvas.Find<ButtonObj>("ButtonSkillCriticalAttack").Enabled = false;
         }
         else
@@ -415,8 +415,8 @@ public class GameMgr : MonoBehaviour
                 }
                 else if (Global.saveData.CriticalAttackStatus == 2)
                 {
-                    GameObject _textSkillCriticalAttackEffectSec = GameObject.Find("ButtonSkillCriticalAttack").transform.Find("TextCriticalAttackCoolDownSec").gameObject;
-                    _textSkillCriticalAttackEffectSec.SetActive(true);
+                    GameObject _textSkillCriticalAttackCoolDownSec = GameObject.Find("ButtonSkillCriticalAttack").transform.Find("TextCriticalAttackCoolDownSec").gameObject;
+                    _textSkillCriticalAttackCoolDownSec.SetActive(true);
                 }
             }
         }
@@ -425,8 +425,8 @@ public class GameMgr : MonoBehaviour
         _buttonSkillBerserkerShot.GetComponent<ButtonObj>().SetSeClick("se_skillBerserkerShot");
         if (Global.saveData.BerserkerShotLV == 0)
         {
-            GameObject _ImageSkillBerserkerShot26 = GameObject.Find("ButtonSkillBerserkerShot");
-            _ImageSkillBerserkerShot26.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
+            GameObject _ImageSkillBerserkerShot = GameObject.Find("ButtonSkillBerserkerShot");
+            _ImageSkillBerserkerShot.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
 
             MyCanvas.Find<ButtonObj>("ButtonSkillBerserkerShot").Enabled = false;
         }
@@ -446,8 +446,8 @@ public class GameMgr : MonoBehaviour
                 }
                 else if (Global.saveData.BerserkerShotStatus == 2)
                 {
-                    GameObject _textSkillBerserkerShotEffectSec = GameObject.Find("ButtonSkillBerserkerShot").transform.Find("TextBerserkerShotCoolDownSec").gameObject;
-                    _textSkillBerserkerShotEffectSec.SetActive(true);
+                    GameObject _textSkillBerserkerShotCoolDownSec = GameObject.Find("ButtonSkillBerserkerShot").transform.Find("TextBerserkerShotCoolDownSec").gameObject;
+                    _textSkillBerserkerShotCoolDownSec.SetActive(true);
                 }
             }
         }
@@ -456,8 +456,8 @@ public class GameMgr : MonoBehaviour
         _buttonSkillWarSong.GetComponent<ButtonObj>().SetSeClick("se_skillWarSong");
         if (Global.saveData.WarSongLV == 0)
         {
-            GameObject _ImageSkillWarSong26 = GameObject.Find("ButtonSkillWarSong");
-            _ImageSkillWarSong26.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
+            GameObject _ImageSkillWarSong = GameObject.Find("ButtonSkillWarSong");
+            _ImageSkillWarSong.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
 
             MyCanvas.Find<ButtonObj>("ButtonSkillWarSong").Enabled = false;
         }
@@ -477,8 +477,8 @@ public class GameMgr : MonoBehaviour
                 }
                 else if (Global.saveData.WarSongStatus == 2)
                 {
-                    GameObject _textSkillWarSongEffectSec = GameObject.Find("ButtonSkillWarSong").transform.Find("TextWarSongCoolDownSec").gameObject;
-                    _textSkillWarSongEffectSec.SetActive(true);
+                    GameObject _textSkillWarSongCoolDownSec = GameObject.Find("ButtonSkillWarSong").transform.Find("TextWarSongCoolDownSec").gameObject;
+                    _textSkillWarSongCoolDownSec.SetActive(true);
                 }
             }
         }
@@ -487,8 +487,8 @@ public class GameMgr : MonoBehaviour
         _buttonSkillTransform.GetComponent<ButtonObj>().SetSeClick("se_skillTransform");
         if (Global.saveData.TransformLV == 0)
         {
-            GameObject _ImageSkillTransform26 = GameObject.Find("ButtonSkillTransform");
-            _ImageSkillTransform26.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
+            GameObject _ImageSkillTransform = GameObject.Find("ButtonSkillTransform");
+            _ImageSkillTransform.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
 
             MyCanvas.Find<ButtonObj>("ButtonSkillTransform").Enabled = false;
         }
@@ -508,8 +508,8 @@ public class GameMgr : MonoBehaviour
                 }
                 else if (Global.saveData.TransformStatus == 2)
                 {
-                    GameObject _textSkillTransformEffectSec = GameObject.Find("ButtonSkillTransform").transform.Find("TextTransformCoolDownSec").gameObject;
-                    _textSkillTransformEffectSec.SetActive(true);
+                    GameObject _textSkillTransformCoolDownSec = GameObject.Find("ButtonSkillTransform").transform.Find("TextTransformCoolDownSec").gameObject;
+                    _textSkillTransformCoolDownSec.SetActive(true);
                 }
             }
         }
@@ -518,8 +518,8 @@ public class GameMgr : MonoBehaviour
         _buttonSkillFireBall.GetComponent<ButtonObj>().OffSeClick();
         if (Global.saveData.FireBallLV == 0)
         {
-            GameObject _ImageSkillFireBall26 = GameObject.Find("ButtonSkillFireBall");
-            _ImageSkillFireBall26.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
+            GameObject _ImageSkillFireBall = GameObject.Find("ButtonSkillFireBall");
+            _ImageSkillFireBall.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
 
             MyCanvas.Find<ButtonObj>("ButtonSkillFireBall").Enabled = false;
         }
@@ -539,8 +539,8 @@ public class GameMgr : MonoBehaviour
                 }
                 else if (Global.saveData.FireBallStatus == 2)
                 {
-                    GameObject _textSkillFireBallEffectSec = GameObject.Find("ButtonSkillFireBall").transform.Find("TextFireBallCoolDownSec").gameObject;
-                    _textSkillFireBallEffectSec.SetActive(true);
+                    GameObject _textSkillFireBallCoolDownSec = GameObject.Find("ButtonSkillFireBall").transform.Find("TextFireBallCoolDownSec").gameObject;
+                    _textSkillFireBallCoolDownSec.SetActive(true);
                 }
             }
         }
@@ -549,8 +549,8 @@ public class GameMgr : MonoBehaviour
         _buttonSkillAvatar.GetComponent<ButtonObj>().SetSeClick("se_skillAvatar");
         if (Global.saveData.AvatarLV == 0)
         {
-            GameObject _ImageSkillAvatar26 = GameObject.Find("ButtonSkillAvatar");
-            _ImageSkillAvatar26.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
+            GameObject _ImageSkillAvatar = GameObject.Find("ButtonSkillAvatar");
+            _ImageSkillAvatar.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
 
             MyCanvas.Find<ButtonObj>("ButtonSkillAvatar").Enabled = false;
         }
@@ -570,8 +570,8 @@ public class GameMgr : MonoBehaviour
                 }
                 else if (Global.saveData.AvatarStatus == 2)
                 {
-                    GameObject _textSkillAvatarEffectSec = GameObject.Find("ButtonSkillAvatar").transform.Find("TextAvatarCoolDownSec").gameObject;
-                    _textSkillAvatarEffectSec.SetActive(true);
+                    GameObject _textSkillAvatarCoolDownSec = GameObject.Find("ButtonSkillAvatar").transform.Find("TextAvatarCoolDownSec").gameObject;
+                    _textSkillAvatarCoolDownSec.SetActive(true);
                 }
             }
         }
@@ -580,8 +580,8 @@ public class GameMgr : MonoBehaviour
         _buttonSkillHiddenArt.GetComponent<ButtonObj>().SetSeClick("se_skillHiddenArt");
         if (Global.saveData.HiddenArtLV == 0)
         {
-            GameObject _ImageSkillHiddenArt26 = GameObject.Find("ButtonSkillHiddenArt");
-            _ImageSkillHiddenArt26.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
+            GameObject _ImageSkillHiddenArt = GameObject.Find("ButtonSkillHiddenArt");
+            _ImageSkillHiddenArt.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
 
             MyCanvas.Find<ButtonObj>("ButtonSkillHiddenArt").Enabled = false;
         }
@@ -601,8 +601,8 @@ public class GameMgr : MonoBehaviour
                 }
                 else if (Global.saveData.HiddenArtStatus == 2)
                 {
-                    GameObject _textSkillHiddenArtEffectSec = GameObject.Find("ButtonSkillHiddenArt").transform.Find("TextHiddenArtCoolDownSec").gameObject;
-                    _textSkillHiddenArtEffectSec.SetActive(true);
+                    GameObject _textSkillHiddenArtCoolDownSec = GameObject.Find("ButtonSkillHiddenArt").transform.Find("TextHiddenArtCoolDownSec").gameObject;
+                    _textSkillHiddenArtCoolDownSec.SetActive(true);
                 }
             }
         }
@@ -611,8 +611,8 @@ public class GameMgr : MonoBehaviour
         _buttonSkillCoinMissile.GetComponent<ButtonObj>().SetSeClick("se_skillCoinMissile");
         if (Global.saveData.CoinMissileLV == 0)
         {
-            GameObject _ImageSkillCoinMissile26 = GameObject.Find("ButtonSkillCoinMissile");
-            _ImageSkillCoinMissile26.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
+            GameObject _ImageSkillCoinMissile = GameObject.Find("ButtonSkillCoinMissile");
+            _ImageSkillCoinMissile.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
 
             MyCanvas.Find<ButtonObj>("ButtonSkillCoinMissile").Enabled = false;
         }
@@ -632,18 +632,18 @@ public class GameMgr : MonoBehaviour
                 }
                 else if (Global.saveData.CoinMissileStatus == 2)
                 {
-                    GameObject _textSkillCoinMissileEffectSec = GameObject.Find("ButtonSkillCoinMissile").transform.Find("TextCoinMissileCoolDownSec").gameObject;
-                    _textSkillCoinMissileEffectSec.SetActive(true);
+                    GameObject _textSkillCoinMissileCoolDownSec = GameObject.Find("ButtonSkillCoinMissile").transform.Find("TextCoinMissileCoolDownSec").gameObject;
+                    _textSkillCoinMissileCoolDownSec.SetActive(true);
                 }
             }
         }
 
-        GameObject _buttonShillTeleport = GameObject.Find("ButtonSkillTeleport");
-        _buttonShillTeleport.GetComponent<ButtonObj>().SetSeClick("se_skillTeleport");
+        GameObject _buttonSkillTeleport = GameObject.Find("ButtonSkillTeleport");
+        _buttonSkillTeleport.GetComponent<ButtonObj>().SetSeClick("se_skillTeleport");
         if (Global.saveData.TeleportLV == 0)
         {
-            GameObject _ImageShillTeleport26 = GameObject.Find("ButtonSkillTeleport");
-            _ImageShillTeleport26.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
+            GameObject _ImageSkillTeleport = GameObject.Find("ButtonSkillTeleport");
+            _ImageSkillTeleport.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
 
             MyCanvas.Find<ButtonObj>("ButtonSkillTeleport").Enabled = false;
         }
@@ -658,13 +658,13 @@ public class GameMgr : MonoBehaviour
                 MyCanvas.Find<ButtonObj>("ButtonSkillTeleport").Enabled = false;
                 if (Global.saveData.TeleportStatus == 1)
                 {
-                    GameObject _textShillTeleportEffectSec = GameObject.Find("ButtonSkillTeleport").transform.Find("TextTeleportEffectSec").gameObject;
-                    _textShillTeleportEffectSec.SetActive(true);
+                    GameObject _textSkillTeleportEffectSec = GameObject.Find("ButtonSkillTeleport").transform.Find("TextTeleportEffectSec").gameObject;
+                    _textSkillTeleportEffectSec.SetActive(true);
                 }
                 else if (Global.saveData.TeleportStatus == 2)
                 {
-                    GameObject _textShillTeleportEffectSec = GameObject.Find("ButtonSkillTeleport").transform.Find("TextTeleportCoolDownSec").gameObject;
-                    _textShillTeleportEffectSec.SetActive(true);
+                    GameObject _textSkillTeleportCoolDownSec = GameObject.Find("ButtonSkillTeleport").transform.Find("TextTeleportCoolDownSec").gameObject;
+                    _textSkillTeleportCoolDownSec.SetActive(true);
                 }
             }
         }
@@ -673,8 +673,8 @@ public class GameMgr : MonoBehaviour
         _buttonSkillStealDiamonds.GetComponent<ButtonObj>().SetSeClick("se_skillStealDiamonds");
         if (Global.saveData.StealDiamondsLV == 0)
         {
-            GameObject _ImageSkillStealDiamonds26 = GameObject.Find("ButtonSkillStealDiamonds");
-            _ImageSkillStealDiamonds26.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
+            GameObject _ImageSkillStealDiamonds = GameObject.Find("ButtonSkillStealDiamonds");
+            _ImageSkillStealDiamonds.GetComponent<Image>().sprite = GameObject.Find("SkillMgr").GetComponent<SkillMgr>().sprLocked;
 
             MyCanvas.Find<ButtonObj>("ButtonSkillStealDiamonds").Enabled = false;
         }
@@ -694,8 +694,8 @@ public class GameMgr : MonoBehaviour
                 }
                 else if (Global.saveData.StealDiamondsStatus == 2)
                 {
-                    GameObject _textSkillStealDiamondsEffectSec = GameObject.Find("ButtonSkillStealDiamonds").transform.Find("TextStealDiamondsCoolDownSec").gameObject;
-                    _textSkillStealDiamondsEffectSec.SetActive(true);
+                    GameObject _textSkillStealDiamondsCoolDownSec = GameObject.Find("ButtonSkillStealDiamonds").transform.Find("TextStealDiamondsCoolDownSec").gameObject;
+                    _textSkillStealDiamondsCoolDownSec.SetActive(true);
                 }
             }
         }
