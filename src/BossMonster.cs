@@ -161,20 +161,20 @@ public class BossMonster : Token {
 			float spdRad;
 			float vx;
 			
-			float myLukFrame;
+			float speedRatio;
 			// An infinite _spd2 would make the ratio 0 anyway. The explicit branch keeps the ratio
 			// defined even when the player speed is also infinite.
-			if (float.IsPositiveInfinity(_spd2)) myLukFrame = 0.0f;
+			if (float.IsPositiveInfinity(_spd2)) speedRatio = 0.0f;
 			else if (Global.saveData.PlayerSelect == 0) {
-				myLukFrame = Global.GetPlayerSpd() / 100 / _spd2;
+				speedRatio = Global.GetPlayerSpd() / 100 / _spd2;
 			}
 			else {
-				myLukFrame = Global.GetPlayerMageSpd() / 100 / _spd2;
+				speedRatio = Global.GetPlayerMageSpd() / 100 / _spd2;
 			}
 			// The player-to-boss speed ratio is capped at 5, which slows the boss by up to half.
 			// For example, a ratio of 5 gives vx = 0.5 * _spd, and a ratio of 2 gives 0.8 * _spd.
-			if (myLukFrame > 5.0f) myLukFrame = 5.0f;
-			vx = _spd * (1 - (0.5f * myLukFrame / 5.0f));
+			if (speedRatio > 5.0f) speedRatio = 5.0f;
+			vx = _spd * (1 - (0.5f * speedRatio / 5.0f));
 			
 			
 			switch(_no) {
@@ -259,10 +259,10 @@ public class BossMonster : Token {
 							else {
 								spdRad = 90;
 							}
-							Vector2 aa;
-							aa.x = Util.CosEx(spdRad) * vx * 2;
-							aa.y = Util.SinEx(spdRad) * vx * 2;
-							SetVelocityXY(aa.x, aa.y);
+							Vector2 vel;
+							vel.x = Util.CosEx(spdRad) * vx * 2;
+							vel.y = Util.SinEx(spdRad) * vx * 2;
+							SetVelocityXY(vel.x, vel.y);
 						}
 						else {
 							spdRad = Random.Range(-180.0f, 180.0f);
@@ -328,10 +328,10 @@ public class BossMonster : Token {
 							else {
 								spdRad = 0;
 							}
-							Vector2 aa;
-							aa.x = Util.CosEx(spdRad) * vx * 2;
-							aa.y = Util.SinEx(spdRad) * vx * 2;
-							SetVelocityXY(aa.x, aa.y);
+							Vector2 vel;
+							vel.x = Util.CosEx(spdRad) * vx * 2;
+							vel.y = Util.SinEx(spdRad) * vx * 2;
+							SetVelocityXY(vel.x, vel.y);
 						}
 						else {
 							spdRad = Random.Range(-180.0f, 180.0f);

@@ -574,18 +574,18 @@ public class EnemyMonsterA : EnemyMonsterBase
 			{
 				z = Random.Range(-180f,180f);
 				SetVelocity(z, spd);
-				float ay;
+				float angle;
 				if (Random.Range(0,2) == 0)
 				{
-					ay = 30;
+					angle = 30;
 				}
 				else
 				{
-					ay = -30;
+					angle = -30;
 				}
 				iTween.Stop(gameObject, "rotate");
 				iTweenExtention.SerialPlay(gameObject,
-				                           (iTweenAction)iTween.RotateTo, iTween.Hash("rotation", new Vector3(0, 0, ay), "time", 0.3f, "easeType", "easeOutQuad"),
+				                           (iTweenAction)iTween.RotateTo, iTween.Hash("rotation", new Vector3(0, 0, angle), "time", 0.3f, "easeType", "easeOutQuad"),
 				                           (iTweenAction)iTween.RotateTo, iTween.Hash("rotation", new Vector3(0, 0, 0), "time", 0.3f, "easeType", "easeInQuad"));
 			}
 			break;

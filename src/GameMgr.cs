@@ -2224,29 +2224,29 @@ public class GameMgr : MonoBehaviour
             _backTeleport3.transform.position = new Vector3(10000f, Camera.main.transform.position.y, 0f);
         }
 
-        float _add, _aes;
+        float _playerY, _boxChanceRate;
         if (Global.saveData.PlayerSelect == 0)
         {
-            _add = _playerController.Y;
-            _aes = 1f - 0.04f * Global.saveData.MiracleItemLV[13];
+            _playerY = _playerController.Y;
+            _boxChanceRate = 1f - 0.04f * Global.saveData.MiracleItemLV[13];
         }
         else
         {
-            _add = _playerMageController.Y;
-            _aes = 1f - 0.04f * Global.saveData.MiracleItemLVMage25;
+            _playerY = _playerMageController.Y;
+            _boxChanceRate = 1f - 0.04f * Global.saveData.MiracleItemLVMage25;
         }
 
-        // The treasure box chance is 1 in (int)(3600 * _aes) per tick. _aes drops 4% per miracle
-        // level and has a floor of 0.017, so the odds never go above about 1 in 61. At item level
-        // 0 the odds are 1 in 3600.
-        if (_aes < 0.017f)
+        // The treasure box chance is 1 in (int)(3600 * _boxChanceRate) per tick. _boxChanceRate
+        // drops 4% per miracle level and has a floor of 0.017, so the odds never go above about 1
+        // in 61. At item level 0 the odds are 1 in 3600.
+        if (_boxChanceRate < 0.017f)
         {
-            _aes = 0.017f;
+            _boxChanceRate = 0.017f;
         }
 
-        if (UnityEngine.Random.Range(0, (int)(60 * (60 * _aes) * (1f))) == 0 && GameMgr._state == GameMgr.eState.Main)
+        if (UnityEngine.Random.Range(0, (int)(60 * (60 * _boxChanceRate) * (1f))) == 0 && GameMgr._state == GameMgr.eState.Main)
         {
-            TreasureBox.Add(2, UnityEngine.Random.Range(-1.3f, 1.3f), _add + 3.6f);
+            TreasureBox.Add(2, UnityEngine.Random.Range(-1.3f, 1.3f), _playerY + 3.6f);
         }
 
         // Each of the three monster waves has a 1-in-90 chance per fixed tick of being spawned

@@ -36,10 +36,10 @@ public class TreasureBox : Token {
 	//インスタンス生成
 	public static TreasureBox Add (int no, float x, float y) {
 		//整数部分の計算
-		var ab = Global._playerObject.transform.position.y / 76.8f;
-		// The cast truncates toward zero, so a negative height gives cd = 0 until y reaches -76.8,
+		var bandF = Global._playerObject.transform.position.y / 76.8f;
+		// The cast truncates toward zero, so a negative height gives band = 0 until y reaches -76.8,
 		// and a band count below that shrinks toughness.
-		var cd = (int)ab;
+		var band = (int)bandF;
 		//トレジャーボックス生成
 		TreasureBox ins = parent[no].Add (x, y, 0, 0);
 		// Add returns null when the manager for this kind has no instance to hand out. Callers
@@ -50,9 +50,9 @@ public class TreasureBox : Token {
 		//初期化
 		ins.Init (no);		//種別
 		// Toughness doubles for each whole 76.8-unit band the player has climbed. At player y =
-		// 200, cd = 2 and the base hp is multiplied by 4. This must run after Init, because Init
+		// 200, band = 2 and the base hp is multiplied by 4. This must run after Init, because Init
 		// resets _hp to the unscaled base value.
-		ins._hp = Global.TreasureBoxParam[no].hp * Mathf.Pow(2.0f, cd);
+		ins._hp = Global.TreasureBoxParam[no].hp * Mathf.Pow(2.0f, band);
 		ins._hpMax = ins._hp;
 		ins._str = 0;
         ins._spd = 0;
@@ -382,9 +382,9 @@ public class TreasureBox : Token {
 	public void VanishBoss () {
 
 		//消滅エフェクト
-		int luftLife = (int)(Global.TreasureBoxParam[_no].scale * 300);
-		if (luftLife > 1800) luftLife = 1800;
-		var	ptc = Particle.Add (Particle.eType.Ring, luftLife, X, Y, 0, 0);
+		int ringLife = (int)(Global.TreasureBoxParam[_no].scale * 300);
+		if (ringLife > 1800) ringLife = 1800;
+		var	ptc = Particle.Add (Particle.eType.Ring, ringLife, X, Y, 0, 0);
 		if (ptc) {
 			ptc.SetColor (0.7f, 0.7f, 0.7f);
 		}
