@@ -60,7 +60,7 @@ public class ContinueMgr : MonoBehaviour {
 
 	IEnumerator GoToCloseWindow(){
 		
-		yield return new WaitForSeconds (0.5f);	//暗転回避
+		yield return new WaitForSeconds (Global.BUTTON_TIME);	//暗転回避
 		closeWindow();
 	}
 
@@ -79,7 +79,7 @@ public class ContinueMgr : MonoBehaviour {
 
 	IEnumerator GoToContinue(){
 		GameObject.Find("loading3").GetComponent<connecting>().showCanvas();
-		yield return new WaitForSeconds (0.5f);	//暗転回避
+		yield return new WaitForSeconds (Global.BUTTON_TIME);	//暗転回避
 
 		//コンテニュー地点に戻す
 		Global.saveData.Distance = Global.saveData.DistanceContinue;

@@ -2476,7 +2476,7 @@ public class GameMgr : MonoBehaviour
     {
         _playerMageController.iTweenStop();
 
-        yield return new WaitForSeconds(0.11f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME2);
 
         int _dir = _playerMage.GetComponent<PlayerMageController>().GetWalkDirection();
 
@@ -2545,7 +2545,7 @@ public class GameMgr : MonoBehaviour
     {
         _playerController.iTweenStop();
 
-        yield return new WaitForSeconds(0.11f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME2);
 
         int _dir = _player.GetComponent<PlayerController>().GetWalkDirection();
 
@@ -2753,7 +2753,7 @@ public class GameMgr : MonoBehaviour
     private IEnumerator GoToSaveExit()
     {
         GameObject.Find("loading3").GetComponent<connecting>().showCanvasCenter();
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         FileController<SaveData>.save(Global.saveData);
         print("data saved.");
@@ -2767,7 +2767,7 @@ public class GameMgr : MonoBehaviour
 
     private IEnumerator GoToClose()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         MsgBox.Close();
         Global.MsgBoxBackFlag = false;
@@ -2784,7 +2784,7 @@ public class GameMgr : MonoBehaviour
 
     private IEnumerator GoToCloseAdfuri()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         Global.MsgBoxBackFlag = false;
 
@@ -2956,7 +2956,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
             }
         }
 
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         _backShop.transform.localPosition = new Vector3(0f, 0f, 0f);
         GameObject _tomeiPanel = GameObject.Find("tomeiPanel");
@@ -3145,7 +3145,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
         TextObj _txtTransformEffect = GameObject.Find("TextTransformEffect").GetComponent<TextObj>();
         _txtTransformEffect.SetLabelFormat("{0} >> {1}", Global.saveData.TransformLV, Global.saveData.TransformLV + _levelPow * _rate);
 
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         _backSkill.transform.localPosition = new Vector3(0f, 0f, 0f);
         GameObject _tomeiPanel = GameObject.Find("tomeiPanel");
@@ -3309,7 +3309,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
         TextObj _txtStealDiamondsEffect = GameObject.Find("TextStealDiamondsEffect").GetComponent<TextObj>();
         _txtStealDiamondsEffect.SetLabelFormat("{0} >> {1}", Global.saveData.StealDiamondsLV, Global.saveData.StealDiamondsLV + _levelPow * _rate);
 
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         _backSkillMage.transform.localPosition = new Vector3(0f, 0f, 0f);
         GameObject _tomeiPanel = GameObject.Find("tomeiPanel");
@@ -3369,7 +3369,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
             GameObject.Find("ButtonBuyNextItem").GetComponent<ButtonObj>().Enabled = true;
         }
 
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         GameObject _backMiracle4 = GameObject.Find("backMiracle");
         _backMiracle4.transform.localPosition = new Vector3(0f, 0f, 0f);
@@ -3409,7 +3409,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
             GameObject.Find("ButtonBuyNextItemMage").GetComponent<ButtonObj>().Enabled = true;
         }
 
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         GameObject _backMiracleMage2 = GameObject.Find("backMiracleMage");
         _backMiracleMage2.transform.localPosition = new Vector3(0f, 0f, 0f);
@@ -4020,7 +4020,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
 
     private IEnumerator GoClickSkip()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         GameObject _buttonSkip = GameObject.Find("ButtonSkip");
         _buttonSkip.transform.localPosition = new Vector3(10000f, -400f, 0f);
@@ -4037,7 +4037,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
 
     private IEnumerator GoClickSkipDemo()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         GameObject _buttonSkipDemo = GameObject.Find("ButtonSkipDemo");
         _buttonSkipDemo.transform.localPosition = new Vector3(10000f, -400f, 0f);
@@ -4101,7 +4101,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
     private IEnumerator GoToTitle()
     {
         GameObject.Find("loading3").GetComponent<connecting>().showCanvas();
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
         SceneManager.LoadScene("Title"); //タイトルへ戻る
     }
 
@@ -4117,7 +4117,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
     private IEnumerator GoToNextStage()
     {
         GameObject.Find("loading3").GetComponent<connecting>().showCanvas();
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
         Global.saveData.TutorialFlag = false;
         FileController<SaveData>.save(Global.saveData);
 
@@ -4144,7 +4144,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
     }
     private IEnumerator GoToFastSpeed()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
         MyCanvas.SetActive("ButtonFastSpeed", false);
         MyCanvas.SetActive("ButtonNormalSpeed", true);
         yield return new WaitForEndOfFrame();
@@ -4161,7 +4161,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
     }
     private IEnumerator GoToNormalSpeed()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
         MyCanvas.SetActive("ButtonNormalSpeed", false);
         MyCanvas.SetActive("ButtonFastSpeed", true);
         yield return new WaitForEndOfFrame();
@@ -4181,7 +4181,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
     private IEnumerator GoToNextLevel()
     {
         GameObject.Find("loading3").GetComponent<connecting>().showCanvas();
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
         // Starting a level resets Stage to 0 and moves the continue point to the new level's
         // start.
         Global.Stage = 0;

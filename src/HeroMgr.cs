@@ -77,7 +77,7 @@ public class HeroMgr : MonoBehaviour
 
     IEnumerator GoOpenWindow()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
         GameMgr._backHero.transform.localPosition = new Vector3(0, 0, 0);
         // The window moves in after half a second, and the cover is cleared as it does.
         GameObject.Find("tomeiPanel").transform.localPosition = new Vector3(10000, 0, 0);
@@ -90,7 +90,7 @@ public class HeroMgr : MonoBehaviour
     }
     IEnumerator GoToCloseHero()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
         closeWindow();
         GameObject.Find("tomeiPanel").transform.localPosition = new Vector3(10000, 0, 0);
     }
@@ -120,7 +120,7 @@ public class HeroMgr : MonoBehaviour
     }
     IEnumerator GoToChangeBrave()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
         closeWindow();
         // The state is set after closing so the hero change starts only once play has resumed.
         GameMgr._state = GameMgr.eState.ChangeToBrave;
@@ -132,7 +132,7 @@ public class HeroMgr : MonoBehaviour
     }
     IEnumerator GoToChangeMage()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
         closeWindow();
         GameMgr._state = GameMgr.eState.ChangeToMage;
     }

@@ -113,7 +113,7 @@ public class MenuMgr : MonoBehaviour
 		GameMgr._backOption.SetActive (true);
 		GameMgr._backCredits.SetActive (true);
 
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		SetMenuParam ();
 
@@ -195,7 +195,7 @@ public class MenuMgr : MonoBehaviour
 	IEnumerator GoToCloseMenu ()
 	{
 
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		closeMenu ();
 
@@ -219,7 +219,7 @@ public class MenuMgr : MonoBehaviour
 	
 		GameObject.Find ("loading3").GetComponent<connecting> ().showCanvas ();
 
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		FileController<SaveData>.save (Global.saveData);
 		print ("data saved.");
@@ -271,7 +271,7 @@ public class MenuMgr : MonoBehaviour
 
 		GameObject.Find ("loading3").GetComponent<connecting> ().showCanvas ();
 
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		FileController<SaveData>.save (Global.saveData);
 
@@ -371,7 +371,7 @@ public class MenuMgr : MonoBehaviour
 	
 		GameObject.Find ("loading3").GetComponent<connecting> ().showCanvas ();
 
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		FileController<SaveData>.save (Global.saveData);
 
@@ -442,7 +442,7 @@ public class MenuMgr : MonoBehaviour
 	IEnumerator GoToReview ()
 	{
 
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		FileController<SaveData>.save (Global.saveData);
 
@@ -463,7 +463,7 @@ public class MenuMgr : MonoBehaviour
 	IEnumerator GoToOtherGames ()
 	{
 		
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		FileController<SaveData>.save (Global.saveData);
 
@@ -484,7 +484,7 @@ public class MenuMgr : MonoBehaviour
 	IEnumerator GoToOption ()
 	{
 	
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		GameMgr._backOption.transform.localPosition = new Vector3 (0.0f, 0.0f, 0.0f);
 
@@ -504,7 +504,7 @@ public class MenuMgr : MonoBehaviour
 	IEnumerator GoToSeTest ()
 	{
 	
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		Singleton<SoundPlayer>.instance.playSE ("se_damage");
 
@@ -535,7 +535,7 @@ public class MenuMgr : MonoBehaviour
 	IEnumerator GoToOK ()
 	{
 	
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		closeOption ();
 
@@ -551,7 +551,7 @@ public class MenuMgr : MonoBehaviour
 	IEnumerator GoToCredits ()
 	{
 		
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		GameObject.Find ("backCredits").transform.localPosition = new Vector3 (0.0f, 0.0f, 0.0f);
 
@@ -568,7 +568,7 @@ public class MenuMgr : MonoBehaviour
 	IEnumerator GoToGoGraphics ()
 	{
 		
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		FileController<SaveData>.save (Global.saveData);
 
@@ -589,7 +589,7 @@ public class MenuMgr : MonoBehaviour
 	IEnumerator GoToGoBgm ()
 	{
 		
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		FileController<SaveData>.save (Global.saveData);
 
@@ -610,7 +610,7 @@ public class MenuMgr : MonoBehaviour
 	IEnumerator GoToGoBgm2 ()
 	{
 
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		FileController<SaveData>.save (Global.saveData);
 
@@ -631,7 +631,7 @@ public class MenuMgr : MonoBehaviour
 	IEnumerator GoToOKCredits ()
 	{
 		
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		closeCredits ();
 
@@ -648,7 +648,7 @@ public class MenuMgr : MonoBehaviour
 	IEnumerator GoToGoPrivacyPolicy ()
 	{
 		
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 
 		FileController<SaveData>.save (Global.saveData);
 

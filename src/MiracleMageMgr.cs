@@ -137,7 +137,7 @@ public class MiracleMageMgr : MonoBehaviour
 	
 	IEnumerator GoToCloseButton()
 	{
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 		closeWindow();
 		GameObject.Find("tomeiPanel").transform.localPosition = new Vector3(10000f, 0, 0);
 	}
@@ -510,7 +510,7 @@ public class MiracleMageMgr : MonoBehaviour
 		GameObject.Find("TextItemLevelMage").GetComponent<TextObj>().Label = string.Format("LEVEL: {0}", Mathf.Round(Global.GetMiracleItemLVMage(selMiracleNo)));
 		GameObject.Find("TextItemDescMage").GetComponent<TextObj>().Label = GetMiracleDesc(selMiracleNo);
 
-		yield return new WaitForSeconds(0.11f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME2);
 		
 		// Rechecked after the level rises, since the next step costs twice as much. For example,
 		// going from 3 to 4 makes the next step cost 16.
@@ -624,7 +624,7 @@ public class MiracleMageMgr : MonoBehaviour
 		
 		GameObject.Find("TextLevelUpDiaMage").GetComponent<TextObj>().Label = Mathf.Pow(2f, Mathf.Round(Global.GetMiracleItemLVMage(selMiracleNo))) + "d";
 
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 		
 		// Incremented after the wait, so the buy price and button state shown during the 0.5s
 		// animation still use the old count.

@@ -174,7 +174,7 @@ public class MiracleMgr : MonoBehaviour
     
     private IEnumerator GoToCloseButton()
     {
-        yield return new WaitForSeconds (.5f);
+        yield return new WaitForSeconds (Global.BUTTON_TIME);
         closeWindow();
         GameObject.Find ("tomeiPanel").transform.localPosition = new Vector3(10000, 0, 0);
     }
@@ -544,7 +544,7 @@ public class MiracleMgr : MonoBehaviour
         GameObject.Find ("TextItemDesc").GetComponent<TextObj>().Label = GetMiracleDesc(selMiracleNo);
         // The short wait comes before the button re-check, so the new price (16 after reaching
         // level 4) is compared with the reduced balance.
-        yield return new WaitForSeconds (.11f);
+        yield return new WaitForSeconds (Global.BUTTON_TIME2);
         if (Global.saveData.Dia < Mathf.Pow(2, Mathf.Round(Global.saveData.MiracleItemLV[selMiracleNo]))) {
             GameObject.Find("ButtonLevelUp").GetComponent<ButtonObj>().Enabled = false;
         }
@@ -633,7 +633,7 @@ public class MiracleMgr : MonoBehaviour
         }
         GameObject.Find("TextLevelUpDia").GetComponent<TextObj>().Label = (Mathf.Pow(2, Mathf.Round(Global.saveData.MiracleItemLV[selMiracleNo])) + "d");
         
-        yield return new WaitForSeconds (.5f);
+        yield return new WaitForSeconds (Global.BUTTON_TIME);
         
         // The count goes up only after the wait, and the next unlock price comes from the new
         // count. Going from 4 to 5 items raises the price from 16 to 32.

@@ -63,7 +63,7 @@ public class ReviewMgr : MonoBehaviour {
 		GameMgr._backReview.SetActive( true );
 
 		//アニメ待ち
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 
 		// 画面をカメラの位置に移動させ画面を消す
 		GameMgr._backReview.transform.localPosition = new Vector3(0, 0, 0);
@@ -82,7 +82,7 @@ public class ReviewMgr : MonoBehaviour {
 	private IEnumerator GoToCloseWindow()
 	{
 		//アニメ待ち
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 
 		closeWindow();
 	}
@@ -114,7 +114,7 @@ public class ReviewMgr : MonoBehaviour {
 		GameObject.Find ("loading3").GetComponent<connecting>().showCanvas();
 
 		//アニメ待ち
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 
 		//---　セーブ　---//
 		FileController<SaveData>.save (Global.saveData);
@@ -215,7 +215,7 @@ public class ReviewMgr : MonoBehaviour {
 	{
 		
 		//アニメ待ち
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 
 		// Progress is saved before the store opens, since the app may be sent to the background or
 		// closed there.
@@ -240,7 +240,7 @@ public class ReviewMgr : MonoBehaviour {
 	{
 		
 		//アニメ待ち
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 		
 		FileController<SaveData>.save (Global.saveData);
 		

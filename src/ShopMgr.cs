@@ -48,7 +48,7 @@ public class ShopMgr : MonoBehaviour {
     }
 
     IEnumerator GoToCloseShop() {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
         this.closeShop();
         // Moves the cover off screen again only after closeShop has run.
         GameObject.Find("tomeiPanel").transform.localPosition = new Vector3(10000.0f, 0.0f, 0.0f);//透明にする、影になる
@@ -180,7 +180,7 @@ public class ShopMgr : MonoBehaviour {
 
         // After 0.11 s the pressed button is re-enabled from the balance, which delays a rapid
         // repeat press.
-        yield return new WaitForSeconds(0.11f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME2);
         if (Global.saveData.Coin < hpPotionCoin-0.5f) {
             GameObject.Find("ButtonBuyHpPotion").GetComponent<ButtonObj>().Enabled = false;
         } else {
@@ -249,7 +249,7 @@ public class ShopMgr : MonoBehaviour {
 
         Global.CoinSetLabel();
 
-        yield return new WaitForSeconds(0.11f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME2);
         if (Global.saveData.Coin < weaponCoin-0.5f) {
             GameObject.Find("ButtonBuyWeapon").GetComponent<ButtonObj>().Enabled = false;
         } else {
@@ -317,7 +317,7 @@ public class ShopMgr : MonoBehaviour {
 
         Global.CoinSetLabel();
 
-        yield return new WaitForSeconds(0.11f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME2);
         if (Global.saveData.Coin < buyCoin-0.5f) {
             GameObject.Find("ButtonBuyShoes").GetComponent<ButtonObj>().Enabled = false;
         } else {

@@ -69,7 +69,7 @@ public class SkillMageMgr : MonoBehaviour
 	private IEnumerator GoToCloseSkillMage()
 	{
 	
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 	
 		closeWindow();
 	
@@ -177,7 +177,7 @@ public class SkillMageMgr : MonoBehaviour
 					
 		// The pressed button is set only after this short wait, while the other five change at
 		// once. The check below uses the XP value at resume time.
-		yield return new WaitForSeconds(0.11f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME2);
 		
 		// The label is reset after the delay, and the button is then enabled only if the remaining
 		// XP still covers another step.
@@ -254,7 +254,7 @@ public class SkillMageMgr : MonoBehaviour
 				Mathf.Round(Global.saveData.XPMage) );				
 		}
 		
-		yield return new WaitForSeconds(0.11f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME2);
 		
 		
 		MyCanvas.Find<ButtonObj>("ButtonUnlockAvatar").FormatLabel("LEVEL  UP");
@@ -324,7 +324,7 @@ public class SkillMageMgr : MonoBehaviour
 				Mathf.Round(Global.saveData.XPMage) );				
 		}		
 
-		yield return new WaitForSeconds(0.11f);	
+		yield return new WaitForSeconds(Global.BUTTON_TIME2);	
 		
 		
 		MyCanvas.Find<ButtonObj>("ButtonUnlockHiddenArt").FormatLabel("LEVEL  UP");
@@ -396,7 +396,7 @@ public class SkillMageMgr : MonoBehaviour
 				Mathf.Round(Global.saveData.XPMage) );				
 		}	
 
-		yield return new WaitForSeconds(0.11f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME2);
 		
 		
 		MyCanvas.Find<ButtonObj>("ButtonUnlockCoinMissile").FormatLabel("LEVEL  UP");
@@ -468,7 +468,7 @@ public class SkillMageMgr : MonoBehaviour
 				Mathf.Round(Global.saveData.XPMage) );				
 		}	
 		
-		yield return new WaitForSeconds(0.11f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME2);
 		
 		
 		MyCanvas.Find<ButtonObj>("ButtonUnlockTeleport").FormatLabel("LEVEL  UP");
@@ -539,7 +539,7 @@ public class SkillMageMgr : MonoBehaviour
 				Mathf.Round(Global.saveData.XPMage) );				
 		}		
 		
-		yield return new WaitForSeconds(0.11f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME2);
 		
 		
 		MyCanvas.Find<ButtonObj>("ButtonUnlockStealDiamonds").FormatLabel("LEVEL  UP");

@@ -73,7 +73,7 @@ public class SkillMgr : MonoBehaviour
     IEnumerator GoToCloseSkill()
     {
         // Half-second delay before closing; tomeiPanel stays at x = 0 for that time.
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
         closeWindow();
 
         // Move tomeiPanel off screen again once the window is closed, which lets the back key work
@@ -163,7 +163,7 @@ public class SkillMgr : MonoBehaviour
         else
             MyCanvas.Find<TextObj>("TextXP").SetLabelFormat("XP: {0}", Mathf.Round(Global.saveData.XP));
         // Short pause before the button label resets and its own enabled state is set.
-        yield return new WaitForSeconds(0.11f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME2);
 
         // The label is reset to the level-up text after every purchase.
         MyCanvas.Find<ButtonObj>("ButtonUnlockBomb").FormatLabel("LEVEL  UP");
@@ -222,7 +222,7 @@ public class SkillMgr : MonoBehaviour
             MyCanvas.Find<TextObj>("TextXP").SetLabelFormat("XP: {0}", Mathf.Round(Global.saveData.XP).ToString("0.##E+0"));
         else
             MyCanvas.Find<TextObj>("TextXP").SetLabelFormat("XP: {0}", Mathf.Round(Global.saveData.XP));
-        yield return new WaitForSeconds(0.11f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME2);
 
         MyCanvas.Find<ButtonObj>("ButtonUnlockDash").FormatLabel("LEVEL  UP");
         if (Global.saveData.XP < levelpow * xprate * rate)
@@ -277,7 +277,7 @@ public class SkillMgr : MonoBehaviour
             MyCanvas.Find<TextObj>("TextXP").SetLabelFormat("XP: {0}", Mathf.Round(Global.saveData.XP).ToString("0.##E+0"));
         else
             MyCanvas.Find<TextObj>("TextXP").SetLabelFormat("XP: {0}", Mathf.Round(Global.saveData.XP));
-        yield return new WaitForSeconds(0.11f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME2);
 
         MyCanvas.Find<ButtonObj>("ButtonUnlockCriticalAttack").FormatLabel("LEVEL  UP");
         if (Global.saveData.XP < levelpow * xprate * rate)
@@ -332,7 +332,7 @@ public class SkillMgr : MonoBehaviour
             MyCanvas.Find<TextObj>("TextXP").SetLabelFormat("XP: {0}", Mathf.Round(Global.saveData.XP).ToString("0.##E+0"));
         else
             MyCanvas.Find<TextObj>("TextXP").SetLabelFormat("XP: {0}", Mathf.Round(Global.saveData.XP));
-        yield return new WaitForSeconds(0.11f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME2);
 
         MyCanvas.Find<ButtonObj>("ButtonUnlockBerserkerShot").FormatLabel("LEVEL  UP");
         if (Global.saveData.XP < levelpow * xprate * rate)
@@ -387,7 +387,7 @@ public class SkillMgr : MonoBehaviour
             MyCanvas.Find<TextObj>("TextXP").SetLabelFormat("XP: {0}", Mathf.Round(Global.saveData.XP).ToString("0.##E+0"));
         else
             MyCanvas.Find<TextObj>("TextXP").SetLabelFormat("XP: {0}", Mathf.Round(Global.saveData.XP));
-        yield return new WaitForSeconds(0.11f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME2);
 
         MyCanvas.Find<ButtonObj>("ButtonUnlockWarSong").FormatLabel("LEVEL  UP");
         if (Global.saveData.XP < levelpow * xprate * rate)
@@ -442,7 +442,7 @@ public class SkillMgr : MonoBehaviour
             MyCanvas.Find<TextObj>("TextXP").SetLabelFormat("XP: {0}", Mathf.Round(Global.saveData.XP).ToString("0.##E+0"));
         else
             MyCanvas.Find<TextObj>("TextXP").SetLabelFormat("XP: {0}", Mathf.Round(Global.saveData.XP));
-        yield return new WaitForSeconds(0.11f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME2);
 
         MyCanvas.Find<ButtonObj>("ButtonUnlockTransform").FormatLabel("LEVEL  UP");
         if (Global.saveData.XP < levelpow * xprate * rate)

@@ -59,7 +59,7 @@ public class ThankYouMageMgr : MonoBehaviour
 	}
 	private IEnumerator GoToCloseWindow()
 	{
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 		closeWindow();
 		
 		GameObject.Find("tomeiPanel").transform.localPosition = new Vector3(10000f, 0f, 0f);
@@ -74,7 +74,7 @@ public class ThankYouMageMgr : MonoBehaviour
 	}
 	private IEnumerator GoToMakeFriendMage()
 	{
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 		Global.saveData.LVMage = 1;
 		Global.saveData.TutorialFlagHero = false;
 		
@@ -177,7 +177,7 @@ public class ThankYouMageMgr : MonoBehaviour
 		
 		yield return new WaitForEndOfFrame();
 		GameObject.Find("loading3").GetComponent<connecting>().showCanvas();
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 		FileController<SaveData>.save(Global.saveData);
 
 		bool isFileComplete = false;
@@ -241,7 +241,7 @@ public class ThankYouMageMgr : MonoBehaviour
 
 	private IEnumerator GoToReview()
 	{
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 		FileController<SaveData>.save(Global.saveData);
 		Application.OpenURL("https://play.google.com/store/apps/details?id=com.jaldaro.fantasyroad");
 		ButtonObj btn = MyCanvas.Find<ButtonObj>("ButtonThankYouMageReview");

@@ -101,7 +101,7 @@ public class ThankYouMgr : MonoBehaviour {
 		StartCoroutine ("GoToCloseWindow");
 	}
 	private IEnumerator GoToCloseWindow(){
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		closeWindow ();
 		GameObject.Find("tomeiPanel").transform.localPosition = new Vector3 (10000, 0, 0);
 	}
@@ -115,7 +115,7 @@ public class ThankYouMgr : MonoBehaviour {
 		StartCoroutine ("GoToGoBackToTheCastle");
 	}
 	private IEnumerator GoToGoBackToTheCastle(){
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		// The state is set before closeWindow so it is already in place when Global.Resume runs.
 		GameMgr._state = GameMgr.eState.CongratulationsGoCastle;
 		closeWindow ();
@@ -166,7 +166,7 @@ public class ThankYouMgr : MonoBehaviour {
 		//------------------------
 		//  スクリーンショットが完了し、読み込みが可能になるまで待つ
 		//------------------------
-		yield return new WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(Global.BUTTON_TIME);
 		// 保存しておく
 		FileController<SaveData>.save (Global.saveData);
 
@@ -241,7 +241,7 @@ public class ThankYouMgr : MonoBehaviour {
 		StartCoroutine ("GoToReview");
 	}
 	private IEnumerator GoToReview(){
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		// セーブをここで一応する
 		FileController<SaveData>.save (Global.saveData);
 		// レビュー画面を開く

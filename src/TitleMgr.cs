@@ -97,7 +97,7 @@ public class TitleMgr : MonoBehaviour {
 	}
 	private IEnumerator GoToMain(){
 		GameObject.Find ("loading3").GetComponent<connecting> ().show();
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		// No panel reset is needed here because loading the scene replaces this UI.
 		SceneManager.LoadScene ("Main");
 	}
@@ -110,7 +110,7 @@ public class TitleMgr : MonoBehaviour {
 	}
 	private IEnumerator GoToQuit(){
 		GameObject.Find ("loading3").GetComponent<connecting> ().show();
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		// The black panel covers the screen for the case where Application.Quit does not end the
 		// app, as in the editor.
 		GameObject.Find("blackPanel").transform.localPosition = new Vector3 (0, 0, 0);
@@ -125,7 +125,7 @@ public class TitleMgr : MonoBehaviour {
 		StartCoroutine ("GoToOption");
 	}
 	private IEnumerator GoToOption(){
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		GameObject.Find("backOption").transform.localPosition = new Vector3 (0, 0, 0);
 		GameObject.Find("tomeiPanel").transform.localPosition = new Vector3 (10000, 0, 0);
 	}
@@ -136,7 +136,7 @@ public class TitleMgr : MonoBehaviour {
 		StartCoroutine ("GoToSeTest");
 	}
 	private IEnumerator GoToSeTest(){
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		Singleton<SoundPlayer>.instance.playSE ("se_damage");
 		// The button comes back only after the 1 s wait, so the test sound cannot be stacked by
 		// repeated taps.
@@ -157,7 +157,7 @@ public class TitleMgr : MonoBehaviour {
 		StartCoroutine ("GoToOK");
 	}
 	private IEnumerator GoToOK(){
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		closeOption ();
 		GameObject.Find ("tomeiPanel").transform.localPosition = new Vector3 (10000, 0, 0);
 	}
@@ -168,7 +168,7 @@ public class TitleMgr : MonoBehaviour {
 		StartCoroutine ("GoToCredits");
 	}
 	private IEnumerator GoToCredits(){
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		GameObject.Find ("backCredits").transform.localPosition = new Vector3 (0, 0, 0);
 		GameObject.Find ("tomeiPanel").transform.localPosition = new Vector3 (10000, 0, 0);
 	}
@@ -179,7 +179,7 @@ public class TitleMgr : MonoBehaviour {
 		StartCoroutine ("GoToGoGraphics");
 	}
 	private IEnumerator GoToGoGraphics(){
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		//　外部アプリを立ち上げる
 		Application.OpenURL ("http://graphics-credits.example/");
 		// 次に押せるように戻す
@@ -193,7 +193,7 @@ public class TitleMgr : MonoBehaviour {
 		StartCoroutine ("GoToGoBgm");
 	}
 	private IEnumerator GoToGoBgm(){
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		//　外部アプリを立ち上げる
 		Application.OpenURL ("https://www.assetstore.unity3d.com/");
 		// 次に押せるように戻す
@@ -206,7 +206,7 @@ public class TitleMgr : MonoBehaviour {
 		StartCoroutine ("GoToGoBgm2");
 	}
 	private IEnumerator GoToGoBgm2(){
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		//　外部アプリを立ち上げる
 		Application.OpenURL ("http://bgm-credits.example/");
 		// 次に押せるように戻す
@@ -220,7 +220,7 @@ public class TitleMgr : MonoBehaviour {
 		StartCoroutine ("GoToOKCredits");
 	}
 	private IEnumerator GoToOKCredits(){
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (Global.BUTTON_TIME);
 		closeCredits ();
 		GameObject.Find ("tomeiPanel").transform.localPosition = new Vector3 (10000, 0, 0);
 	}

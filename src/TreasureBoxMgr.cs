@@ -374,7 +374,7 @@ public class TreasureBoxMgr : MonoBehaviour
     private IEnumerator GoToCloseTreasureBox()
     {
         // The popup stays visible for half a second after a choice before it closes.
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         closeTreasureBox();
         // tomeiPanel is parked only after the close, which ends the busy state.
@@ -445,7 +445,7 @@ public class TreasureBoxMgr : MonoBehaviour
     private IEnumerator GoToEarnCoinX3()
     {
         GameObject.Find("loading3").GetComponent<connecting>().showCanvas();
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         if (Global.saveData.PlayerSelect == 0)
             {
@@ -493,7 +493,7 @@ public class TreasureBoxMgr : MonoBehaviour
     private IEnumerator GoToEarnHpPotionX3()
     {
         GameObject.Find("loading3").GetComponent<connecting>().showCanvas();
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         // Only the eightfold HP amount is stored in PlusHp here, and it is saved before the ad.
         // For example, HpMax 250 gives round(80) = 80.
@@ -535,7 +535,7 @@ public class TreasureBoxMgr : MonoBehaviour
     private IEnumerator GoToEarnWeaponX3()
     {
         GameObject.Find("loading3").GetComponent<connecting>().showCanvas();
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(Global.BUTTON_TIME);
 
         // The eightfold weapon amount goes into PlusWeapon and is saved before the ad. For
         // example, Str 300 gives 96.
