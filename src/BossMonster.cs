@@ -1238,7 +1238,7 @@ public class BossMonster : Token {
 			}
 			else {
 				// アルプス魔王に特別措置
-				if (Global.Stage == 12) {
+				if (Global.Stage == Global.FINAL_STAGE) {
 					if (_hp > 0) {
 						Singleton<SoundPlayer>.instance.playSE("se_damage");
 					} else {
@@ -1340,7 +1340,7 @@ public class BossMonster : Token {
 			}
 			else {
 				// アルプス魔王に特別措置
-				if (Global.Stage == 12) {
+				if (Global.Stage == Global.FINAL_STAGE) {
 					if (_hp > 0) {
 						Singleton<SoundPlayer>.instance.playSE("se_damage");
 					} else {

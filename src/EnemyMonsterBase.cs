@@ -485,7 +485,7 @@ public class EnemyMonsterBase : Token
 				Global.AddCoin (_coin);
 
 				Global.XPup (_xp);
-			} else if (Global.Stage == 12) { //ボス
+			} else if (Global.Stage == Global.FINAL_STAGE) { //ボス
 				if (_hp > 0) {
 					Singleton<SoundPlayer>.instance.playSE ("se_damage");
 				} else {
@@ -530,7 +530,7 @@ public class EnemyMonsterBase : Token
 				Global.AddCoin (_coin);
 
 				Global.XPup (_xp);
-			} else if (Global.Stage == 12) { //ボス
+			} else if (Global.Stage == Global.FINAL_STAGE) { //ボス
 				if (_hp > 0) {
 					Singleton<SoundPlayer>.instance.playSE ("se_damage");
 				} else {
@@ -669,7 +669,7 @@ public class EnemyMonsterBase : Token
 		if (_hp <= 0) {
 			// At stage 12 hp is not clamped: the boss takes hits down to -5, showing DamageBoss,
 			// and VanishBoss removes it below that.
-			if (Global.Stage == 12) { //ボス
+			if (Global.Stage == Global.FINAL_STAGE) { //ボス
 				if (_hp < (-1) * 5) {
 					VanishBoss ();
 				} else {

@@ -11,7 +11,7 @@ public class EnemyParam
 
 	public static int Hp ()
 	{
-		if (Global.Stage == 12) { //ボス
+		if (Global.Stage == Global.FINAL_STAGE) { //ボス
 			// The boss has 10 + Level hp, e.g. level 5 gives 15.
 			return 1 + 10 + Global.Level - 1;
 		} else {
@@ -44,7 +44,7 @@ public class EnemyParam
 	{
 		int t;
 		
-		if (Global.Stage == 12) { //ボス
+		if (Global.Stage == Global.FINAL_STAGE) { //ボス
 			t = 1;
 		} else {
 			// Never less than 1, even if Wave + Level is small or negative.

@@ -4122,7 +4122,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
         FileController<SaveData>.save(Global.saveData);
 
         // After stage 12 there is no further stage scene, so the game returns to the title.
-        if (Global.Stage >= 12)
+        if (Global.Stage >= Global.FINAL_STAGE)
         {
             SceneManager.LoadScene("Title");//一応タイトルへ飛ばす
         }
