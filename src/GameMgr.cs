@@ -4156,7 +4156,7 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
     /// </summary>
     public void OnClickNormalSpeed()
     {
-        Time.timeScale = 2f;
+        Time.timeScale = Global.HAYAOKURI_SPEED;
         StartCoroutine(GoToNormalSpeed());
     }
     private IEnumerator GoToNormalSpeed()
