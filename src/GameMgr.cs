@@ -231,35 +231,35 @@ public class GameMgr : MonoBehaviour
         {
             // A near-zero fade stops any music at once during the demo.
             Singleton<SoundPlayer>.instance.stopBGM(0.000001f);
-            GameObject _buttonMenu8 = GameObject.Find("ButtonMenu");
-            _buttonMenu8.GetComponent<ButtonObj>().Enabled = false;
-            GameObject _buttonShop8 = GameObject.Find("ButtonShop");
-            _buttonShop8.GetComponent<ButtonObj>().Enabled = false;
-            GameObject _buttonSkill8 = GameObject.Find("ButtonSkill");
-            _buttonSkill8.GetComponent<ButtonObj>().Enabled = false;
-            GameObject _buttonMiracle8 = GameObject.Find("ButtonMiracle");
-            _buttonMiracle8.GetComponent<ButtonObj>().Enabled = false;
-            GameObject _buttonHero8 = GameObject.Find("ButtonHero");
-            _buttonHero8.GetComponent<ButtonObj>().Enabled = false;
-            GameObject _buttonNormalSpeed8 = GameObject.Find("ButtonNormalSpeed");
-            _buttonNormalSpeed8.GetComponent<ButtonObj>().Enabled = false;
+            GameObject _buttonMenu = GameObject.Find("ButtonMenu");
+            _buttonMenu.GetComponent<ButtonObj>().Enabled = false;
+            GameObject _buttonShop = GameObject.Find("ButtonShop");
+            _buttonShop.GetComponent<ButtonObj>().Enabled = false;
+            GameObject _buttonSkill = GameObject.Find("ButtonSkill");
+            _buttonSkill.GetComponent<ButtonObj>().Enabled = false;
+            GameObject _buttonMiracle = GameObject.Find("ButtonMiracle");
+            _buttonMiracle.GetComponent<ButtonObj>().Enabled = false;
+            GameObject _buttonHero = GameObject.Find("ButtonHero");
+            _buttonHero.GetComponent<ButtonObj>().Enabled = false;
+            GameObject _buttonNormalSpeed = GameObject.Find("ButtonNormalSpeed");
+            _buttonNormalSpeed.GetComponent<ButtonObj>().Enabled = false;
             StartCoroutine("GoButtonSkipDemoDisp");
         }
         else
         {
             Singleton<SoundPlayer>.instance.playBGM(Global.BgmMain, 0.8f);
-            GameObject _buttonMenu8 = GameObject.Find("ButtonMenu");
-            _buttonMenu8.GetComponent<ButtonObj>().Enabled = true;
-            GameObject _buttonShop8 = GameObject.Find("ButtonShop");
-            _buttonShop8.GetComponent<ButtonObj>().Enabled = true;
-            GameObject _buttonSkill8 = GameObject.Find("ButtonSkill");
-            _buttonSkill8.GetComponent<ButtonObj>().Enabled = true;
-            GameObject _buttonMiracle8 = GameObject.Find("ButtonMiracle");
-            _buttonMiracle8.GetComponent<ButtonObj>().Enabled = true;
-            GameObject _buttonHero8 = GameObject.Find("ButtonHero");
-            _buttonHero8.GetComponent<ButtonObj>().Enabled = true;
-            GameObject _buttonNormalSpeed8 = GameObject.Find("ButtonNormalSpeed");
-            _buttonNormalSpeed8.GetComponent<ButtonObj>().Enabled = true;
+            GameObject _buttonMenu = GameObject.Find("ButtonMenu");
+            _buttonMenu.GetComponent<ButtonObj>().Enabled = true;
+            GameObject _buttonShop = GameObject.Find("ButtonShop");
+            _buttonShop.GetComponent<ButtonObj>().Enabled = true;
+            GameObject _buttonSkill = GameObject.Find("ButtonSkill");
+            _buttonSkill.GetComponent<ButtonObj>().Enabled = true;
+            GameObject _buttonMiracle = GameObject.Find("ButtonMiracle");
+            _buttonMiracle.GetComponent<ButtonObj>().Enabled = true;
+            GameObject _buttonHero = GameObject.Find("ButtonHero");
+            _buttonHero.GetComponent<ButtonObj>().Enabled = true;
+            GameObject _buttonNormalSpeed = GameObject.Find("ButtonNormalSpeed");
+            _buttonNormalSpeed.GetComponent<ButtonObj>().Enabled = true;
         }
 
         // The pools are created here, before any spawn code runs in FixedUpdate.
@@ -872,24 +872,24 @@ public class GameMgr : MonoBehaviour
 
         if (Global.PlusCoin > 0f)
         {
-            GameObject _effectController1 = GameObject.Find("EffectController");
-            _effectController1.GetComponent<EffectController>().CoinRainStart(0f, Global.saveData.Distance);
+            GameObject _effectController = GameObject.Find("EffectController");
+            _effectController.GetComponent<EffectController>().CoinRainStart(0f, Global.saveData.Distance);
         }
         if (Global.PlusDia > 0f)
         {
-            GameObject _effectController1 = GameObject.Find("EffectController");
-            _effectController1.GetComponent<EffectController>().DiaEffectStart(0f, Global.saveData.Distance);
+            GameObject _effectController = GameObject.Find("EffectController");
+            _effectController.GetComponent<EffectController>().DiaEffectStart(0f, Global.saveData.Distance);
         }
         if (Global.PlusHp > 0f)
         {
-            GameObject _effectController1 = GameObject.Find("EffectController");
-            _effectController1.GetComponent<EffectController>().HpRainStart(0f, Global.saveData.Distance);
+            GameObject _effectController = GameObject.Find("EffectController");
+            _effectController.GetComponent<EffectController>().HpRainStart(0f, Global.saveData.Distance);
             Singleton<SoundPlayer>.instance.playSE("se_hpPlus");
         }
         if (Global.PlusWeapon > 0f)
         {
-            GameObject _effectController1 = GameObject.Find("EffectController");
-            _effectController1.GetComponent<EffectController>().WeaponRainStart(0f, Global.saveData.Distance);
+            GameObject _effectController = GameObject.Find("EffectController");
+            _effectController.GetComponent<EffectController>().WeaponRainStart(0f, Global.saveData.Distance);
         }
     }
 
@@ -1146,10 +1146,10 @@ public class GameMgr : MonoBehaviour
                 Singleton<SoundPlayer>.instance.playBGM(Global.BgmMain, 0.8f);
                 MyCanvas.SetActive("TextCongratulations", false);
 
-                GameObject _effectController5 = GameObject.Find("EffectController");
-                _effectController5.GetComponent<EffectController>().GameWinStop();
-                GameObject _buttonSkip11 = GameObject.Find("ButtonSkip");
-                _buttonSkip11.transform.localPosition = new Vector3(10000f, -400f, 0f);
+                GameObject _effectController = GameObject.Find("EffectController");
+                _effectController.GetComponent<EffectController>().GameWinStop();
+                GameObject _buttonSkip = GameObject.Find("ButtonSkip");
+                _buttonSkip.transform.localPosition = new Vector3(10000f, -400f, 0f);
 
                 // This puts back the speed saved in Congratulations(). Only the speed button that
                 // was disabled there is re-enabled.
@@ -1246,18 +1246,18 @@ public class GameMgr : MonoBehaviour
         GameObject _tomeiPanel = GameObject.Find("tomeiPanel");
         _tomeiPanel.transform.localPosition = new Vector3(10000f, 0f, 0f);
         Singleton<SoundPlayer>.instance.playBGM(Global.BgmMain, 0.8f);
-        GameObject _buttonMenu8 = GameObject.Find("ButtonMenu");
-        _buttonMenu8.GetComponent<ButtonObj>().Enabled = true;
-        GameObject _buttonShop8 = GameObject.Find("ButtonShop");
-        _buttonShop8.GetComponent<ButtonObj>().Enabled = true;
-        GameObject _buttonSkill8 = GameObject.Find("ButtonSkill");
-        _buttonSkill8.GetComponent<ButtonObj>().Enabled = true;
-        GameObject _buttonMiracle8 = GameObject.Find("ButtonMiracle");
-        _buttonMiracle8.GetComponent<ButtonObj>().Enabled = true;
-        GameObject _buttonHero8 = GameObject.Find("ButtonHero");
-        _buttonHero8.GetComponent<ButtonObj>().Enabled = true;
-        GameObject _buttonNormalSpeed8 = GameObject.Find("ButtonNormalSpeed");
-        _buttonNormalSpeed8.GetComponent<ButtonObj>().Enabled = true;
+        GameObject _buttonMenu = GameObject.Find("ButtonMenu");
+        _buttonMenu.GetComponent<ButtonObj>().Enabled = true;
+        GameObject _buttonShop = GameObject.Find("ButtonShop");
+        _buttonShop.GetComponent<ButtonObj>().Enabled = true;
+        GameObject _buttonSkill = GameObject.Find("ButtonSkill");
+        _buttonSkill.GetComponent<ButtonObj>().Enabled = true;
+        GameObject _buttonMiracle = GameObject.Find("ButtonMiracle");
+        _buttonMiracle.GetComponent<ButtonObj>().Enabled = true;
+        GameObject _buttonHero = GameObject.Find("ButtonHero");
+        _buttonHero.GetComponent<ButtonObj>().Enabled = true;
+        GameObject _buttonNormalSpeed = GameObject.Find("ButtonNormalSpeed");
+        _buttonNormalSpeed.GetComponent<ButtonObj>().Enabled = true;
         
     }
 
@@ -1299,8 +1299,8 @@ public class GameMgr : MonoBehaviour
             _toCameraY = 0f;
         }
 
-        GameObject _effectController2 = GameObject.Find("EffectController");
-        _effectController2.GetComponent<EffectController>().GameWin(0f, Global.saveData.Distance);
+        GameObject _effectController = GameObject.Find("EffectController");
+        _effectController.GetComponent<EffectController>().GameWin(0f, Global.saveData.Distance);
 
         iTween.RotateTo(_rouyaLController.gameObject, iTween.Hash("rotation", new Vector3(0f, 0f, 90f),
                 "time", 1.8f, "easeType", "easeInExpo"));
@@ -1799,8 +1799,8 @@ public class GameMgr : MonoBehaviour
 
                 Token _upgradeCursor = GameObject.Find("Cursor").GetComponent<Cursor>();
                 _upgradeCursor.X = 10000f;
-                GameObject _tomeiPanel1 = GameObject.Find("tomeiPanel");
-                _tomeiPanel1.transform.localPosition = new Vector3(0f, 0f, 0f);
+                GameObject _tomeiPanel = GameObject.Find("tomeiPanel");
+                _tomeiPanel.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
         }
         else if (GameMgr._state == GameMgr.eState.GameoverFly)
@@ -1989,8 +1989,8 @@ public class GameMgr : MonoBehaviour
             fadeManager.FadeOut(0f, Color.black, () =>
             {
             });
-            GameObject _blackPanel12 = GameObject.Find("blackPanel");
-            _blackPanel12.transform.localPosition = new Vector3(10000f, 0f, 0f);
+            GameObject _blackPanel = GameObject.Find("blackPanel");
+            _blackPanel.transform.localPosition = new Vector3(10000f, 0f, 0f);
             fadeManager.FadeIn(1f, Color.black, () =>
             {
                 Debug.Log("fade in completed.");
@@ -2018,8 +2018,8 @@ public class GameMgr : MonoBehaviour
             }
             _princessController.GoCastle();
 
-            GameObject _effectController5 = GameObject.Find("EffectController");
-            _effectController5.GetComponent<EffectController>().DiaEffectStop();
+            GameObject _effectController = GameObject.Find("EffectController");
+            _effectController.GetComponent<EffectController>().DiaEffectStop();
         }
         else if (GameMgr._state == GameMgr.eState.CongratulationsFadeOut)
         {
@@ -2082,8 +2082,8 @@ public class GameMgr : MonoBehaviour
             fadeManager.FadeOut(0f, Color.black, () =>
             {
             });
-            GameObject _blackPanel13 = GameObject.Find("blackPanel");
-            _blackPanel13.transform.localPosition = new Vector3(10000f, 0f, 0f);
+            GameObject _blackPanel = GameObject.Find("blackPanel");
+            _blackPanel.transform.localPosition = new Vector3(10000f, 0f, 0f);
             fadeManager.FadeIn(1f, Color.black, () =>
             {
                 Debug.Log("fade in completed.");
@@ -2095,8 +2095,8 @@ public class GameMgr : MonoBehaviour
                 Global.PlusDiaDec = Global.PlusDia / 15f;
                 if (Global.PlusDia > 0f)
                 {
-                    GameObject _effectController4 = GameObject.Find("EffectController");
-                    _effectController4.GetComponent<EffectController>().DiaEffectStart(0f, Global.saveData.Distance);
+                    GameObject _effectController = GameObject.Find("EffectController");
+                    _effectController.GetComponent<EffectController>().DiaEffectStart(0f, Global.saveData.Distance);
                 }
 
                 _waveStart.Begin("START !");
@@ -2139,8 +2139,8 @@ public class GameMgr : MonoBehaviour
         {
             // While the screen fades to blue, one random teleport panel out of 27 is brought into
             // view on each tick. At the wait step all 27 are placed.
-            GameObject _backTeleport1 = GameObject.Find("backTeleport" + UnityEngine.Random.Range(0, 27));
-            _backTeleport1.transform.position = new Vector3(0f, Camera.main.transform.position.y, 0f);
+            GameObject _backTeleport = GameObject.Find("backTeleport" + UnityEngine.Random.Range(0, 27));
+            _backTeleport.transform.position = new Vector3(0f, Camera.main.transform.position.y, 0f);
         }
         else if (GameMgr._state == GameMgr.eState.TeleportWait)
         {
@@ -2201,8 +2201,8 @@ public class GameMgr : MonoBehaviour
             backBlue.transform.position = new Vector3(0f, _playerMageController.Y, 0f);
             for (int h = 0; h < 27; h++)
             {
-                GameObject _backTeleport2 = GameObject.Find("backTeleport" + h);
-                _backTeleport2.transform.position = new Vector3(0f, Camera.main.transform.position.y, 0f);
+                GameObject _backTeleport = GameObject.Find("backTeleport" + h);
+                _backTeleport.transform.position = new Vector3(0f, Camera.main.transform.position.y, 0f);
             }
 
             GameMgr._state = GameMgr.eState.TeleportWaiting;
@@ -2220,8 +2220,8 @@ public class GameMgr : MonoBehaviour
         {
             // During the fade back, panels are sent away one at random per tick.
             // completeTeleportFadeIn clears any that are left.
-            GameObject _backTeleport3 = GameObject.Find("backTeleport" + UnityEngine.Random.Range(0, 27));
-            _backTeleport3.transform.position = new Vector3(10000f, Camera.main.transform.position.y, 0f);
+            GameObject _backTeleport = GameObject.Find("backTeleport" + UnityEngine.Random.Range(0, 27));
+            _backTeleport.transform.position = new Vector3(10000f, Camera.main.transform.position.y, 0f);
         }
 
         float _playerY, _boxChanceRate;
@@ -2465,8 +2465,8 @@ public class GameMgr : MonoBehaviour
     {
         for (int h = 0; h < 27; h++)
         {
-            GameObject _backTeleport3 = GameObject.Find("backTeleport" + h);
-            _backTeleport3.transform.position = new Vector3(10000f, Camera.main.transform.position.y, 0f);
+            GameObject _backTeleport = GameObject.Find("backTeleport" + h);
+            _backTeleport.transform.position = new Vector3(10000f, Camera.main.transform.position.y, 0f);
         }
         backBlue.transform.position = new Vector3(10000f, _playerMageController.Y, 0f);
         Global.TomeiPanelOff();
@@ -2612,8 +2612,8 @@ public class GameMgr : MonoBehaviour
     }
     private IEnumerator ReviewWindow()
     {
-        GameObject _blackPanel1 = GameObject.Find("blackPanel");
-        _blackPanel1.transform.localPosition = new Vector3(0f, 0f, 0f);
+        GameObject _blackPanel = GameObject.Find("blackPanel");
+        _blackPanel.transform.localPosition = new Vector3(0f, 0f, 0f);
         GameObject _tomeiPanel = GameObject.Find("tomeiPanel");
         _tomeiPanel.transform.localPosition = new Vector3(10000f, 0f, 0f);
         ScreenFadeManager fadeManager = ScreenFadeManager.Instance;
@@ -2650,8 +2650,8 @@ public class GameMgr : MonoBehaviour
     }
     private IEnumerator ContinueWindow()
     {
-        GameObject _blackPanel2 = GameObject.Find("blackPanel");
-        _blackPanel2.transform.localPosition = new Vector3(0f, 0f, 0f);
+        GameObject _blackPanel = GameObject.Find("blackPanel");
+        _blackPanel.transform.localPosition = new Vector3(0f, 0f, 0f);
         GameObject _tomeiPanel = GameObject.Find("tomeiPanel");
         _tomeiPanel.transform.localPosition = new Vector3(10000f, 0f, 0f);
         ScreenFadeManager fadeManager = ScreenFadeManager.Instance;
@@ -2758,8 +2758,8 @@ public class GameMgr : MonoBehaviour
         FileController<SaveData>.save(Global.saveData);
         print("data saved.");
 
-        GameObject _blackPanel1 = GameObject.Find("blackPanel");
-        _blackPanel1.transform.localPosition = new Vector3(0f, 0f, 0f);
+        GameObject _blackPanel = GameObject.Find("blackPanel");
+        _blackPanel.transform.localPosition = new Vector3(0f, 0f, 0f);
 
         // Quit comes after the save above.
         Application.Quit();//End Game
@@ -3413,8 +3413,8 @@ Mathf.Round((Global.saveData.PlayerMageHpMax + _levelPow * 5f * _rate) * (1f + 0
 
         GameObject _backMiracleMage2 = GameObject.Find("backMiracleMage");
         _backMiracleMage2.transform.localPosition = new Vector3(0f, 0f, 0f);
-        GameObject _tomeiPanel2 = GameObject.Find("tomeiPanel");
-        _tomeiPanel2.transform.localPosition = new Vector3(10000f, 0f, 0f);
+        GameObject _tomeiPanel = GameObject.Find("tomeiPanel");
+        _tomeiPanel.transform.localPosition = new Vector3(10000f, 0f, 0f);
     }
 
     public void OnClickHero()
