@@ -36,8 +36,8 @@ public class BossMonster : Token {
 	/// floor.
 	/// </summary>
 	public static BossMonster Add(int enemyNo, float enemyX, float enemyY) {
-		float tmp = Global._playerObject.transform.position.y / 230.40001f;
-		int floor = (int)tmp;
+		float floorF = Global._playerObject.transform.position.y / 230.40001f;
+		int floor = (int)floorF;
 		// Bosses whose number is not a multiple of 4 are refused while the player is within 6
 		// units of the spawn height, so they never appear on top of the player.
 		if (enemyNo % 4 != 0) {
@@ -817,8 +817,8 @@ public class BossMonster : Token {
 						// 233.6 is the in-floor offset. Add adds the current floor's base height
 						// itself.
 						Add(_no+1, 0, 233.6f);
-						float tmp = target.transform.position.y / 230.40001f;
-						int floor = (int)tmp;
+						float floorF = target.transform.position.y / 230.40001f;
+						int floor = (int)floorF;
 						if (floor > 0 && Global.saveData.LVMage == 0) {
 							bool princess = true;
 							// Without ThankYouMageFlag, or on a coin flip, the mage is shown
@@ -1010,8 +1010,8 @@ public class BossMonster : Token {
 						}
 						
 						Add(_no+1, 0, 233.6f);
-						float tmp = target.transform.position.y / 230.40001f;
-						int floor = (int)tmp;
+						float floorF = target.transform.position.y / 230.40001f;
+						int floor = (int)floorF;
 						if (floor > 0 && Global.saveData.LVMage == 0 && (Global.saveData.ThankYouMageFlag == 0 || Random.Range(0, 2) == 0)) {
 						}
 						else {
@@ -1117,8 +1117,8 @@ public class BossMonster : Token {
 					}
 					
 					Add(_no+1, 0, 233.6f);
-					float tmp = target.transform.position.y / 230.40001f;
-					int floor = (int)tmp;
+					float floorF = target.transform.position.y / 230.40001f;
+					int floor = (int)floorF;
 					if (floor > 0 && Global.saveData.LVMage == 0 && (Global.saveData.ThankYouMageFlag == 0 || Random.Range(0, 2) == 0)) {
 					}
 					else {
@@ -1190,8 +1190,8 @@ public class BossMonster : Token {
 					}
 					
 					Add(_no+1, 0, 233.6f);
-					float tmp = target.transform.position.y / 230.40001f;
-					int floor = (int)tmp;
+					float floorF = target.transform.position.y / 230.40001f;
+					int floor = (int)floorF;
 					if (floor > 0 && Global.saveData.LVMage == 0) {
 						bool princess = true;
 						if (Global.saveData.ThankYouMageFlag == 0 || Random.Range(0, 2) == 0) {
@@ -1292,8 +1292,8 @@ public class BossMonster : Token {
 					}
 					
 					Add(_no+1, 0, 233.6f);
-					float tmp = target.transform.position.y / 230.40001f;
-					int floor = (int)tmp;
+					float floorF = target.transform.position.y / 230.40001f;
+					int floor = (int)floorF;
 					if (floor > 0 && Global.saveData.LVMage == 0) {
 						bool princess = true;
 						if (Global.saveData.ThankYouMageFlag == 0 || Random.Range(0, 2) == 0) {
@@ -1396,8 +1396,8 @@ public class BossMonster : Token {
 					}
 					
 					Add(_no+1, 0, 233.6f);
-					float tmp = target.transform.position.y / 230.40001f;
-					int floor = (int)tmp;
+					float floorF = target.transform.position.y / 230.40001f;
+					int floor = (int)floorF;
 					if (floor > 0 && Global.saveData.LVMage == 0) {
 						bool princess = true;
 						if (Global.saveData.ThankYouMageFlag == 0 || Random.Range(0, 2) == 0) {
@@ -1491,8 +1491,8 @@ public class BossMonster : Token {
 					}
 					
 					Add(_no+1, 0, 233.6f);
-					float tmp = target.transform.position.y / 230.40001f;
-					int floor = (int)tmp;
+					float floorF = target.transform.position.y / 230.40001f;
+					int floor = (int)floorF;
 					if (floor > 0 && Global.saveData.LVMage == 0) {
 						bool princess = true;
 						if (Global.saveData.ThankYouMageFlag == 0 || Random.Range(0, 2) == 0) {

@@ -12,9 +12,9 @@ public class EnemyMonster : EnemyMonsterBase
 	public static EnemyMonster Add(int enemyNo, float enemyX, float enemyY)
 	{
 		// The player's height is bucketed into bands of 230.4 units; level is the nearest band, so
-		// y = 345.6 gives tmp 1.5 and level 2, and enemyY is shifted up by that many bands.
-		float tmp = Global._playerObject.transform.position.y / 230.4f;
-		int level = Mathf.RoundToInt(tmp);
+		// y = 345.6 gives levelF 1.5 and level 2, and enemyY is shifted up by that many bands.
+		float levelF = Global._playerObject.transform.position.y / 230.4f;
+		int level = Mathf.RoundToInt(levelF);
 		float enemyYL = enemyY + 230.4f * level;
 
 		// Spawns are rejected when more than 115.2 below or more than 92.16 above the saved
@@ -42,25 +42,25 @@ public class EnemyMonster : EnemyMonsterBase
 		mon._kokyouY = enemyYL;
 		mon.Init(enemyNo, level);
 
-		float tmp2;
+		float extra;
 		// Level 0 gets no extra factor; otherwise the factor is 5^(level-1), so level 3 gives 25
 		// and multiplies hp and str by 1 + 25/20 = 2.25 on top of 8^level.
 		if (level == 0)
 		{
-			tmp2 = 0f;
+			extra = 0f;
 		}
 		else
 		{
-			tmp2 = Mathf.Pow(5, level-1);
+			extra = Mathf.Pow(5, level-1);
 		}
 		float pow = Mathf.Pow(8, level);
 		
 		// With level 2, hp becomes base * 64 * (1 + 5/20) = base * 80; large levels can overflow
 		// float to infinity.
-		mon._hp = Mathf.Round(Global.MonsterParam[enemyNo].hp * pow * (1f+tmp2/20));
+		mon._hp = Mathf.Round(Global.MonsterParam[enemyNo].hp * pow * (1f+extra/20));
 		mon._hpMax = mon._hp;
 
-		mon._str = Mathf.Round(Global.MonsterParam[enemyNo].str * pow * (1f+tmp2/20));
+		mon._str = Mathf.Round(Global.MonsterParam[enemyNo].str * pow * (1f+extra/20));
 		// Speed grows by 1.728 per level but is capped at five times the base, so from level 3
 		// onward (1.728^3 is about 5.16) it stays at the cap.
 		mon._spd = Global.MonsterParam[enemyNo].spd * Mathf.Pow(1.728f, level);
@@ -95,21 +95,22 @@ public class EnemyMonster : EnemyMonsterBase
 			pow = 5;
 		}
 		// 奇跡「大虐殺ダムド117」効果
-		float sp2 = 0.03f * Global.saveData.MiracleItemLV[2];
-		if (sp2 > 0.47f)
+		float shrink = 0.03f * Global.saveData.MiracleItemLV[2];
+		if (shrink > 0.47f)
 		{
-			sp2 = 0.47f;
+			shrink = 0.47f;
 		}
 
 		// 真奇跡「大虐殺ダムド・フォーエイト」効果
-		float sp3 = 0.03f * Global.saveData.MiracleItemLVMage32;
-		if (sp3 > 0.47f)
+		float shrinkMage = 0.03f * Global.saveData.MiracleItemLVMage32;
+		if (shrinkMage > 0.47f)
 		{
-			sp3 = 0.47f;
+			shrinkMage = 0.47f;
 		}
 
-		// Example: pow 2, sp2 0.3, sp3 0 gives 1 + 1 * 0.7 = 1.7; the base size is never reduced.
-		pow = 1f + (pow-1f) * (1f-sp2) * (1f-sp3);
+		// Example: pow 2, shrink 0.3, shrinkMage 0 gives 1 + 1 * 0.7 = 1.7; the base size is never
+		// reduced.
+		pow = 1f + (pow-1f) * (1f-shrink) * (1f-shrinkMage);
 
 		_scaleX = Global.MonsterParam[enemyNo].scale * pow;
 		_scaleY = Global.MonsterParam[enemyNo].scale * pow;
@@ -135,7 +136,7 @@ public class EnemyMonster : EnemyMonsterBase
 
 		_tAnim++;
 
-		float v, tmp;
+		float v, vx;
 
 		float spdRate;
 		// The infinite case is handled explicitly because dividing by infinity here would
@@ -161,17 +162,17 @@ public class EnemyMonster : EnemyMonsterBase
 		{
 			spdRate = 5;
 		}
-		tmp = _spd * (1f - 0.5f*spdRate/5f);
+		vx = _spd * (1f - 0.5f*spdRate/5f);
 
 		switch (_no)
 		{
 		case 0:	// ベビサじゃん
 			v = Random.Range(-180f, 180f);
-			SetVelocity(v, tmp);
+			SetVelocity(v, vx);
 			break;
 		case 1:	// リスアント
 			v = Random.Range(-180f, 180f);
-			SetVelocity(v, tmp);
+			SetVelocity(v, vx);
 			break;
 		case 2:	// ハイグリフ
 			// Most types pick a new random heading about once every 40 physics steps rather than
@@ -179,57 +180,57 @@ public class EnemyMonster : EnemyMonsterBase
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 3:	// ライノジャガー
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 4:	// フォレストオウル
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 5:	// ヘルベア
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 6:	// 廃村シーフ
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 7:	// ハンマーナイト
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 8:	// ナイトメアバーバリアン
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 9:	// ボムガール
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				float x0 = Util.CosEx(v) * tmp/4;
-				float y0 = Util.SinEx(v) * tmp/4;
+				float x0 = Util.CosEx(v) * vx/4;
+				float y0 = Util.SinEx(v) * vx/4;
 				
 				// Any running move tween is stopped first so a new one does not overlap the old.
 				iTween.Stop(gameObject, "move");
@@ -244,8 +245,8 @@ public class EnemyMonster : EnemyMonsterBase
 			{
 				v = Random.Range(-180f, 180f);
 				Vector2 vec;
-				vec.x = Util.CosEx(v) * tmp;
-				vec.y = Util.SinEx(v) * tmp;
+				vec.x = Util.CosEx(v) * vx;
+				vec.y = Util.SinEx(v) * vx;
 				
 				// Each axis is flipped so it points toward the player, so this type always closes
 				// in.
@@ -267,14 +268,14 @@ public class EnemyMonster : EnemyMonsterBase
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 12:	// 赤いブラ
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 
 				RigidBody.angularVelocity = 200f;
 			}
@@ -283,35 +284,35 @@ public class EnemyMonster : EnemyMonsterBase
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 14:	// ライトニングロッド
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 15:	// ドラム
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 16:	// チャイナドレス
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 17:	// ひらひら
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 				
 				// The collider is enlarged for the stretch and restored in completeScaleShadow
 				// when the second tween ends.
@@ -335,8 +336,8 @@ public class EnemyMonster : EnemyMonsterBase
 			{
 				v = Random.Range(-180f, 180f);
 				Vector2 vec;
-				vec.x = Util.CosEx(v) * tmp * 2;
-				vec.y = Util.SinEx(v) * tmp * 2;
+				vec.x = Util.CosEx(v) * vx * 2;
+				vec.y = Util.SinEx(v) * vx * 2;
 				
 				iTween.Stop(gameObject, "move");
 				iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(gameObject.transform.position.x + vec.x, gameObject.transform.position.y + vec.y, gameObject.transform.position.z), 
@@ -349,56 +350,56 @@ public class EnemyMonster : EnemyMonsterBase
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 20:	// ライトニングロッド
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 21:	// ドラム
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 22:	// チャイナドレス
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 23:	// ハンマーナイト
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 24:	// ダークロリィ
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 25:	// ひらひら
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 26:	// おばけ
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 27:	// 密林斥候
@@ -406,8 +407,8 @@ public class EnemyMonster : EnemyMonsterBase
 			{
 				v = Random.Range(-180f, 180f);
 				Vector2 vec;
-				vec.x = Util.CosEx(v) * tmp/2;
-				vec.y = Util.SinEx(v) * tmp/2;
+				vec.x = Util.CosEx(v) * vx/2;
+				vec.y = Util.SinEx(v) * vx/2;
 				
 				// Same homing idea as above, but toward a fixed X and the spawn height instead of
 				// the player.
@@ -429,14 +430,14 @@ public class EnemyMonster : EnemyMonsterBase
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 29:	// 殺人お遍路
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 30:	// 呪われた石像
@@ -446,12 +447,12 @@ public class EnemyMonster : EnemyMonsterBase
 				{
 					SetVelocity(0, 0);
 					iTween.Stop(gameObject, "shake");
-					iTween.ShakePosition(gameObject, iTween.Hash("x", tmp/10, "y", tmp/10, "time", 0.5f));
+					iTween.ShakePosition(gameObject, iTween.Hash("x", vx/10, "y", vx/10, "time", 0.5f));
 				}
 				else
 				{
 					v = Random.Range(-180f, 180f);
-					SetVelocity(v, tmp);
+					SetVelocity(v, vx);
 				}
 			}
 			break;
@@ -459,14 +460,14 @@ public class EnemyMonster : EnemyMonsterBase
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 32:	// スノームーン
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 33:	// 涙のデビィ
@@ -474,7 +475,7 @@ public class EnemyMonster : EnemyMonsterBase
 			{
 				v = Random.Range(-180f, 180f);
 				Vector2 vec;
-				vec.x = Util.CosEx(v) * tmp;
+				vec.x = Util.CosEx(v) * vx;
 				vec.y=0;
 				
 				SetVelocityXY(vec.x, vec.y);
@@ -484,7 +485,7 @@ public class EnemyMonster : EnemyMonsterBase
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 35:	// ドグラ・ギルメザル
@@ -492,8 +493,8 @@ public class EnemyMonster : EnemyMonsterBase
 			{
 				v = Random.Range(-180f, 180f);
 				Vector2 vec;
-				vec.x = Util.CosEx(v) * tmp;
-				vec.y = Util.SinEx(v) * tmp;
+				vec.x = Util.CosEx(v) * vx;
+				vec.y = Util.SinEx(v) * vx;
 				
 				// Where an axis points toward the player it is flipped half the time, so this type
 				// drifts away from the player more often than toward.
@@ -521,14 +522,14 @@ public class EnemyMonster : EnemyMonsterBase
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 37:	// 牙狩りの傀儡
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 				
 				float r0;
 				if (Random.Range(0, 2) == 0)
@@ -557,21 +558,21 @@ public class EnemyMonster : EnemyMonsterBase
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 39:	// ダーク・デュラハン
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		case 40:	// ライム・ゲバルゲ
 			if (Random.Range(0, 40) == 0)
 			{
 				v = Random.Range(-180f, 180f);
-				SetVelocity(v, tmp);
+				SetVelocity(v, vx);
 			}
 			break;
 		}
