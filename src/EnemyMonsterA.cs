@@ -41,24 +41,24 @@ public class EnemyMonsterA : EnemyMonsterBase
 
 		e.Init(enemyNo, i);
 		
-		float ex;
+		float extra;
 		// Tier 0 has no extra bonus. From tier 1 on, the bonus is 5^(i-1): 1, 5, 25 and so on.
 		if (i == 0)
 		{
-			ex = 0;
+			extra = 0;
 		}
 		else
 		{
-			ex = Mathf.Pow(5,i - 1);
+			extra = Mathf.Pow(5,i - 1);
 		}
 		
-		// Stats grow eightfold per tier. Example: at i = 2, z = 64 and ex = 5, so hp = base * 64 *
-		// 1.25 = base * 80.
-		float z = Mathf.Pow(8,i);
+		// Stats grow eightfold per tier. Example: at i = 2, pow = 64 and extra = 5, so hp = base *
+		// 64 * 1.25 = base * 80.
+		float pow = Mathf.Pow(8,i);
 		
-		e._hp    = Mathf.Round(Global.MonsterParamA[enemyNo].hp * z * (1 + ex / 20));
+		e._hp    = Mathf.Round(Global.MonsterParamA[enemyNo].hp * pow * (1 + extra / 20));
 		e._hpMax = e._hp;
-		e._str   = Mathf.Round(Global.MonsterParamA[enemyNo].str * z * (1 + ex / 20));
+		e._str   = Mathf.Round(Global.MonsterParamA[enemyNo].str * pow * (1 + extra / 20));
 
 		// Speed grows by 1.728 per tier but is capped at five times the base speed, which is
 		// reached from tier 3 on (1.728^3 ≈ 5.16).
@@ -70,9 +70,9 @@ public class EnemyMonsterA : EnemyMonsterBase
 		// _spd2 is not capped. It is the reference speed that the player's speed is compared
 		// against in FixedUpdate. At very high tiers Pow can overflow to infinity, and FixedUpdate
 		// checks for that.
-		e._spd2  = Global.MonsterParamA[enemyNo].spd * z;
-		e._coin  = Global.MonsterParamA[enemyNo].coin * z;
-		e._xp    = Global.MonsterParamA[enemyNo].xp * z;
+		e._spd2  = Global.MonsterParamA[enemyNo].spd * pow;
+		e._coin  = Global.MonsterParamA[enemyNo].coin * pow;
+		e._xp    = Global.MonsterParamA[enemyNo].xp * pow;
 		
 		return e;
 	}
@@ -132,7 +132,7 @@ public class EnemyMonsterA : EnemyMonsterBase
 		}
 		_tAnim++;
 
-		float z;
+		float dir;
 		float spd;
 		float per;
 		// An infinite _spd2 would make the ratio 0 anyway. Setting it directly keeps the rule
@@ -161,14 +161,14 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 		case 0:
 		{
-			z = Random.Range(-180f,180f);
-			SetVelocity(z, spd);
+			dir = Random.Range(-180f,180f);
+			SetVelocity(dir, spd);
 			break;
 		}
 		case 1:
 		{
-			z = Random.Range(-180f,180f);
-			SetVelocity(z, spd);
+			dir = Random.Range(-180f,180f);
+			SetVelocity(dir, spd);
 			break;
 		}
 		case 2:
@@ -177,8 +177,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 			// 1 repick every step instead, which makes them jitter.
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -186,8 +186,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -195,8 +195,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -204,8 +204,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -213,8 +213,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -222,8 +222,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -231,8 +231,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -240,12 +240,12 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
+				dir = Random.Range(-180f,180f);
 				Vector2 v;
 				// Types 9 and 18 hop with an iTween move instead of a velocity. The clamps at the
 				// end of this method stop that tween when it crosses the bounds.
-				v.x = Util.CosEx(z) * spd / 4;
-				v.y = Util.SinEx(z) * spd / 4;
+				v.x = Util.CosEx(dir) * spd / 4;
+				v.y = Util.SinEx(dir) * spd / 4;
 				iTween.Stop(gameObject, "move");
 				iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(gameObject.transform.position.x + v.x, gameObject.transform.position.y + v.y, gameObject.transform.position.z), "time", 1.5f, "oncomplete", "completeMove", "oncompletetarget", gameObject,  "easeType", "easeOutElastic"));
 			}
@@ -255,10 +255,10 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
+				dir = Random.Range(-180f,180f);
 				Vector2 v;
-				v.x = Util.CosEx(z) * spd;
-				v.y = Util.SinEx(z) * spd;
+				v.x = Util.CosEx(dir) * spd;
+				v.y = Util.SinEx(dir) * spd;
 				// The direction is flipped on each axis so the monster heads toward the player.
 				if (   (X < Global._playerObject.transform.localPosition.x && v.x < 0) 
 					|| (X > Global._playerObject.transform.localPosition.x && v.x > 0))
@@ -278,8 +278,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -287,8 +287,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 				RigidBody.angularVelocity = 200;
 			}
 			break;
@@ -297,8 +297,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -306,8 +306,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -315,8 +315,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -324,8 +324,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -333,8 +333,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 
 				// The hitbox is enlarged while the stretch plays. completeScaleShadow restores it
 				// when the second tween finishes.
@@ -350,10 +350,10 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
+				dir = Random.Range(-180f,180f);
 				Vector2 v;
-				v.x = Util.CosEx(z) * spd * 2;
-				v.y = Util.SinEx(z) * spd * 2;
+				v.x = Util.CosEx(dir) * spd * 2;
+				v.y = Util.SinEx(dir) * spd * 2;
 				iTween.Stop(gameObject, "move");
 				iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(gameObject.transform.position.x + v.x, gameObject.transform.position.y + v.y, gameObject.transform.position.z), "time", 1.5f, "oncomplete", "completeMove", "oncompletetarget", gameObject,  "easeType", "easeInQuart"));
 			}
@@ -363,8 +363,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -372,8 +372,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -381,8 +381,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -390,8 +390,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -399,8 +399,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -408,8 +408,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -417,8 +417,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -426,8 +426,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -435,10 +435,10 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
+				dir = Random.Range(-180f,180f);
 				Vector2 v;
-				v.x = Util.CosEx(z) * spd / 2;
-				v.y = Util.SinEx(z) * spd / 2;
+				v.x = Util.CosEx(dir) * spd / 2;
+				v.y = Util.SinEx(dir) * spd / 2;
 				// Type 27 drifts back toward a fixed x and toward its home row.
 				if (   (X < -0.1022945f && v.x < 0) 
 					|| (X > -0.1022945f && v.x > 0))
@@ -458,8 +458,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -467,8 +467,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -484,8 +484,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 				}
 				else
 				{
-					z = Random.Range(-180f,180f);
-					SetVelocity(z, spd);
+					dir = Random.Range(-180f,180f);
+					SetVelocity(dir, spd);
 				}
 			}
 			break;
@@ -494,8 +494,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -503,8 +503,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -512,9 +512,9 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
+				dir = Random.Range(-180f,180f);
 				Vector2 v;
-				v.x = Util.CosEx(z) * spd;
+				v.x = Util.CosEx(dir) * spd;
 				// Type 33 moves only horizontally.
 				SetVelocityXY(v.x, 0);
 			}
@@ -524,8 +524,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -533,10 +533,10 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
+				dir = Random.Range(-180f,180f);
 				Vector2 v;
-				v.x = Util.CosEx(z) * spd;
-				v.y = Util.SinEx(z) * spd;
+				v.x = Util.CosEx(dir) * spd;
+				v.y = Util.SinEx(dir) * spd;
 				// When the chosen direction points away from the player, it is flipped with a 50%
 				// chance, so type 35 leans toward the player without always chasing.
 				if (   (X < Global._playerObject.transform.localPosition.x && v.x < 0) 
@@ -563,8 +563,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -572,8 +572,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 				float angle;
 				if (Random.Range(0,2) == 0)
 				{
@@ -594,8 +594,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -603,8 +603,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
@@ -612,8 +612,8 @@ public class EnemyMonsterA : EnemyMonsterBase
 		{
 			if (Random.Range(0,40) == 0)
 			{
-				z = Random.Range(-180f,180f);
-				SetVelocity(z, spd);
+				dir = Random.Range(-180f,180f);
+				SetVelocity(dir, spd);
 			}
 			break;
 		}
