@@ -89,21 +89,21 @@ public class ContinueMgr : MonoBehaviour {
 		Global.saveData.MapNoContinue = 0;
 
 		//前に戻す
-		Transform tranTitle;
+		Transform tfPlayer;
 		// The selected character keeps its x, while the other is parked at x -10000; both get y
 		// Distance-0.3.
 		if(Global.saveData.PlayerSelect == 0){
-			tranTitle = GameMgr._player.GetComponent<Transform>();
-			tranTitle.position = new Vector3(tranTitle.position.x,Global.saveData.Distance-0.3f,tranTitle.position.z);
+			tfPlayer = GameMgr._player.GetComponent<Transform>();
+			tfPlayer.position = new Vector3(tfPlayer.position.x,Global.saveData.Distance-0.3f,tfPlayer.position.z);
 
-			tranTitle = GameMgr._playerMage.GetComponent<Transform>();
-			tranTitle.position = new Vector3(-10000,Global.saveData.Distance-0.3f,tranTitle.position.z);
+			tfPlayer = GameMgr._playerMage.GetComponent<Transform>();
+			tfPlayer.position = new Vector3(-10000,Global.saveData.Distance-0.3f,tfPlayer.position.z);
 		}else{
-			tranTitle = GameMgr._player.GetComponent<Transform>();
-			tranTitle.position = new Vector3(-10000,Global.saveData.Distance-0.3f,tranTitle.position.z);
+			tfPlayer = GameMgr._player.GetComponent<Transform>();
+			tfPlayer.position = new Vector3(-10000,Global.saveData.Distance-0.3f,tfPlayer.position.z);
 
-			tranTitle = GameMgr._playerMage.GetComponent<Transform>();
-			tranTitle.position = new Vector3(tranTitle.position.x,Global.saveData.Distance-0.3f,tranTitle.position.z);
+			tfPlayer = GameMgr._playerMage.GetComponent<Transform>();
+			tfPlayer.position = new Vector3(tfPlayer.position.x,Global.saveData.Distance-0.3f,tfPlayer.position.z);
 		}
 
 		//背景の移動

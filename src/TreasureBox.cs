@@ -413,12 +413,12 @@ public class TreasureBox : Token {
 	public void DamageBoss () {
 
 		//ダメージエフェクト
-		float giokijisa, giokiyosa;
+		float offsetX, offsetY;
 		// Offsets the hit effect randomly by up to a third of the scale in each axis, so repeated
 		// hits spread over the body.
-		giokijisa = UnityEngine.Random.Range (-1.0f * Global.TreasureBoxParam[_no].scale / 3, Global.TreasureBoxParam[_no].scale / 3);
-		giokiyosa = UnityEngine.Random.Range (-1.0f * Global.TreasureBoxParam[_no].scale / 3, Global.TreasureBoxParam[_no].scale / 3);
-		var	ptc = Particle.Add (Particle.eType.Ring, 30, X + giokijisa, Y + giokiyosa, 0, 0);
+		offsetX = UnityEngine.Random.Range (-1.0f * Global.TreasureBoxParam[_no].scale / 3, Global.TreasureBoxParam[_no].scale / 3);
+		offsetY = UnityEngine.Random.Range (-1.0f * Global.TreasureBoxParam[_no].scale / 3, Global.TreasureBoxParam[_no].scale / 3);
+		var	ptc = Particle.Add (Particle.eType.Ring, 30, X + offsetX, Y + offsetY, 0, 0);
 		if (ptc) {
 			ptc.SetColor (0.7f, 0.7f, 0.7f);
 		}
@@ -427,7 +427,7 @@ public class TreasureBox : Token {
 			int ptcLife = UnityEngine.Random.Range (20, 40);
 			float ptcSpd = UnityEngine.Random.Range (0.5f, 2.5f);
 			ptcSpd *= 320.0f / (320.0f + (Global.ScreenWidth - 320.0f) / 2.0f);
-			var	ptc2 = Particle.Add (Particle.eType.Ball, ptcLife, X + giokijisa, Y + giokiyosa, angle, ptcSpd);
+			var	ptc2 = Particle.Add (Particle.eType.Ball, ptcLife, X + offsetX, Y + offsetY, angle, ptcSpd);
 			angle += UnityEngine.Random.Range (35, 55);
 			if (ptc2) {
 				ptc2.SetColor (0.4f, 0.4f, 0.4f);
