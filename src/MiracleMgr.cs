@@ -361,157 +361,157 @@ public class MiracleMgr : MonoBehaviour
     private string GetMiracleDesc(int miracleNo) {
         string descStr = string.Empty;
         // For the ×5 items, level 7 shows 35%.
-        int st = Mathf.RoundToInt(Global.saveData.MiracleItemLV[miracleNo]);
+        int lv = Mathf.RoundToInt(Global.saveData.MiracleItemLV[miracleNo]);
         switch(miracleNo)
         {
         case 0:
-            descStr = string.Format("+{0}% CHARISMA", st * 5);
+            descStr = string.Format("+{0}% CHARISMA", lv * 5);
             break;
         case 1:
-            descStr = string.Format("+{0}% BOSS COIN", st * 5);
+            descStr = string.Format("+{0}% BOSS COIN", lv * 5);
             break;
         case 2:
             // This is capped at 47%, which is first reached at level 16 (48 > 47).
-            if (st * 3 > 47)
+            if (lv * 3 > 47)
             {
                 descStr = string.Format("-{0}% MONSTER SIZE", 47);
             }
             else
             {
-                descStr = string.Format("-{0}% MONSTER SIZE", st * 3);
+                descStr = string.Format("-{0}% MONSTER SIZE", lv * 3);
             }
             break;
         case 3:
-            descStr = string.Format("+{0}% SKILL DASH DURATION", st * 5);
+            descStr = string.Format("+{0}% SKILL DASH DURATION", lv * 5);
             break;
         case 4:
             // Cooldown reductions stop at 100%, reached from level 21 onward (105 > 100).
-            if (st * 5 > 100)
+            if (lv * 5 > 100)
             {
                 descStr = string.Format("-{0}% SKILL DASH COOL DOWN", 100);
             }
             else
             {
-                descStr = string.Format("-{0}% SKILL DASH COOL DOWN", st * 5);
+                descStr = string.Format("-{0}% SKILL DASH COOL DOWN", lv * 5);
             }
             break;
         case 5:
-            descStr = string.Format("+{0}% SKILL BOMB DAMAGE", st * 5);
+            descStr = string.Format("+{0}% SKILL BOMB DAMAGE", lv * 5);
             break;
         case 6:
-            if (st * 5 > 100)
+            if (lv * 5 > 100)
             {
                 descStr = string.Format("-{0}% SKILL BOMB COOL DOWN", 100);
             }
             else
             {
-                descStr = string.Format("-{0}% SKILL BOMB COOL DOWN", st * 5);
+                descStr = string.Format("-{0}% SKILL BOMB COOL DOWN", lv * 5);
             }
             break;
         case 7:
             // Speed stops at 133%, which applies from level 27 (135 > 133).
-            if (st * 5 > 100+33)
+            if (lv * 5 > 100+33)
             {
                 descStr = string.Format("+{0}% SPEED", 133);
             }
             else
             {
-                descStr = string.Format("+{0}% SPEED", st * 5);
+                descStr = string.Format("+{0}% SPEED", lv * 5);
             }
             break;
         case 8:
             // Capped at 77%, from level 20 onward (80 > 77).
-            if (st * 4 > 77)
+            if (lv * 4 > 77)
             {
                 descStr = string.Format("-{0}% SKILL LEVEL UP COST", 77);
             }
             else
             {
-                descStr = string.Format("-{0}% SKILL LEVEL UP COST", st * 4);
+                descStr = string.Format("-{0}% SKILL LEVEL UP COST", lv * 4);
             }
             break;
         case 9:
-            descStr = string.Format("+{0}% XP", st * 5);
+            descStr = string.Format("+{0}% XP", lv * 5);
             break;
         case 10:
-            descStr = string.Format("+{0}% COIN COLLECTION", st * 5);
+            descStr = string.Format("+{0}% COIN COLLECTION", lv * 5);
             break;
         case 11:
-            descStr = string.Format("+{0}% BONUS DIA", st * 5);
+            descStr = string.Format("+{0}% BONUS DIA", lv * 5);
             break;
         case 12:
-            if (st * 4 > 77)
+            if (lv * 4 > 77)
             {
                 descStr = string.Format("+{0}% CRITICAL CHANCE", 77);
             }
             else
             {
-                descStr = string.Format("+{0}% CRITICAL CHANCE", st * 4);
+                descStr = string.Format("+{0}% CRITICAL CHANCE", lv * 4);
             }
             break;
         case 13:
-            descStr = string.Format("+{0}% TREASURE BOX CHANCE", st * 4);
+            descStr = string.Format("+{0}% TREASURE BOX CHANCE", lv * 4);
             break;
         case 14:
-            descStr = string.Format("+{0}% HP", st * 5);
+            descStr = string.Format("+{0}% HP", lv * 5);
             break;
         case 15:
-            if (st * 5 > 100)
+            if (lv * 5 > 100)
             {
                 descStr = string.Format("-{0}% CRITICAL ATTACK COOL DOWN", 100);
             }
             else
             {
-                descStr = string.Format("-{0}% CRITICAL ATTACK COOL DOWN", st * 5);
+                descStr = string.Format("-{0}% CRITICAL ATTACK COOL DOWN", lv * 5);
             }
             break;
         case 16:
-            if (st * 5 > 100)
+            if (lv * 5 > 100)
             {
                 descStr = string.Format("-{0}% WAR GIANT COOL DOWN", 100);
             }
             else
             {
-                descStr = string.Format("-{0}% WAR GIANT COOL DOWN", st * 5);
+                descStr = string.Format("-{0}% WAR GIANT COOL DOWN", lv * 5);
             }
             break;
         case 17:
-            descStr = string.Format("+{0}% WEAPON", st * 5);
+            descStr = string.Format("+{0}% WEAPON", lv * 5);
             break;
         case 18:
-            if (st * 5 > 100)
+            if (lv * 5 > 100)
             {
                 descStr = string.Format("-{0}% TRANSFORM COOL DOWN", 100);
             }
             else
             {
-                descStr = string.Format("-{0}% TRANSFORM COOL DOWN", st * 5);
+                descStr = string.Format("-{0}% TRANSFORM COOL DOWN", lv * 5);
             }
             break;
         case 19:
-            if (st * 5 > 100)
+            if (lv * 5 > 100)
             {
                 descStr = string.Format("-{0}% BERSERK SHOT COOL DOWN", 100);
             }
             else
             {
-                descStr = string.Format("-{0}% BERSERK SHOT COOL DOWN", st * 5);
+                descStr = string.Format("-{0}% BERSERK SHOT COOL DOWN", lv * 5);
             }
             break;
         case 20:
-            descStr = string.Format("+{0}% TRANSFORM DURATION", st * 5);
+            descStr = string.Format("+{0}% TRANSFORM DURATION", lv * 5);
             break;
         case 21:
-            descStr = string.Format("+{0}% CRITICAL ATTACK DURATION", st * 5);
+            descStr = string.Format("+{0}% CRITICAL ATTACK DURATION", lv * 5);
             break;
         case 22:
-            descStr = string.Format("+{0}% WAR GIANT DURATION", st * 5);
+            descStr = string.Format("+{0}% WAR GIANT DURATION", lv * 5);
             break;
 		case 23:
-            descStr = string.Format("+{0}% BERSERK SHOT DAMAGE", st * 5);
+            descStr = string.Format("+{0}% BERSERK SHOT DAMAGE", lv * 5);
 			break;
 		case 24:
-            descStr = string.Format("+{0}% CRITICAL DAMAGE", st * 5);
+            descStr = string.Format("+{0}% CRITICAL DAMAGE", lv * 5);
 			break;
         default:
             descStr = string.Empty;
